@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the GameItem pickup behaviour unchanged.
+/// </summary>
+public class ItemSilver : GameItem {
+
+}

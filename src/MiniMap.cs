@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows or hides the object tagged TAG_MINIMAP. It starts in the hidden state.
+/// </summary>
+public class MiniMap : MonoBehaviour {
+
+	bool m_IsActive = false;
+	Transform KGFMap;
+
+	void Start ()
+	{
+		KGFMap = GameObject.FindGameObjectWithTag("TAG_MINIMAP").transform;
+		
+	}
+
+	public void OnClickVisible()
+	{
+		m_IsActive = !m_IsActive;
+		KGFMap.gameObject.SetActive(m_IsActive);
+	}
+}
