@@ -77,7 +77,7 @@ public class NPC : AIAction
                         GameUI.Instance.SetSuvivorNum(-1);
                         // The melee death path also removes the NPC from GameManager's target
                         // list.
-                        CheckState((int)eAniState.DIE, Vector3.zero);
+                        CheckState((int)AIData.eAniState.DIE, Vector3.zero);
 
                         //NPC가 죽었으면 리스트에서도 NPC 제거
                         m_GameMgr.m_ListTr.Remove(this.transform);
@@ -102,7 +102,7 @@ public class NPC : AIAction
                 if (m_HpBar.m_CurHp <= 0)
                 {
                     GameUI.Instance.SetSuvivorNum(-1);
-                    CheckState((int)eAniState.DIE, Vector3.zero);
+                    CheckState((int)AIData.eAniState.DIE, Vector3.zero);
                 }
             }
 

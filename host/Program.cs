@@ -1,0 +1,33 @@
+// The program: registers the build's scenes and Resources assets, loads scene 0 and reads commands,
+// one a line, from standard input.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static void Main()
+        {
+            Engine.OnQuit = () => { Console.Out.Flush(); Environment.Exit(0); };
+            Start();
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+                Console.WriteLine("> " + line);
+                if (!Commands.Run(line)) break;
+            }
+        }
+
+        /// <summary>The program's start: a fresh engine (unless reset is false) with the build's scenes, then scene 0.</summary>
+        public static void Start(bool reset = true)
+        {
+            if (reset) Engine.Reset();
+            Scenes.Register();
+            SceneManager.LoadScene(0);
+            Engine.RunFrame(); Engine.RunFrame();
+        }
+    }
+}

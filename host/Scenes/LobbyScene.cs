@@ -1,0 +1,14 @@
+// Build scene: near empty until its issue brings it in.
+using UnityEngine;
+
+namespace Host
+{
+    public static class LobbyScene
+    {
+        public static void Build()
+        {
+            Kit.SoundMgr();
+            Kit.MainCamera();
+        }
+    }
+}

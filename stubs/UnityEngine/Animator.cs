@@ -1,0 +1,70 @@
+// Stand-in for Unity's Animator: it keeps its parameters and layer weights. A scene builder may give
+// it clip events: after that bool is set true or that trigger is set, the method is sent to the
+// Animator's GameObject after the delay, as the clip's event would be.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public class AnimatorClipEvent
+    {
+        public string parameter;
+        public float delay;
+        public string method;
+    }
+
+    public class Animator : Behaviour
+    {
+        internal static List<(Animator anim, AnimatorClipEvent ev, float time)> s_All = new List<(Animator, AnimatorClipEvent, float)>();
+        public float speed = 1;
+        public int layerCount = 1;
+        public bool applyRootMotion;
+        public List<AnimatorClipEvent> clipEvents = new List<AnimatorClipEvent>();
+        [NonSerialized] Dictionary<string, object> m_Params = new Dictionary<string, object>();
+        [NonSerialized] Dictionary<int, float> m_Weights = new Dictionary<int, float>();
+
+        /// <summary>For scene builders: the clip event that the parameter's state fires.</summary>
+        public Animator AddClipEvent(string parameter, float delay, string method)
+        {
+            clipEvents.Add(new AnimatorClipEvent { parameter = parameter, delay = delay, method = method });
+            return this;
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            bool was = GetBool(name);
+            m_Params[name] = value;
+            if (value && !was) Fire(name);
+        }
+        public bool GetBool(string name) => m_Params.TryGetValue(name, out var v) && v is bool b && b;
+        public void SetTrigger(string name) { m_Params[name] = true; Fire(name); }
+        public void ResetTrigger(string name) => m_Params[name] = false;
+        public void SetInteger(string name, int value) => m_Params[name] = value;
+        public int GetInteger(string name) => m_Params.TryGetValue(name, out var v) && v is int i ? i : 0;
+        public void SetFloat(string name, float value) => m_Params[name] = value;
+        public float GetFloat(string name) => m_Params.TryGetValue(name, out var v) && v is float f ? f : 0;
+        public void SetLayerWeight(int layer, float weight) => m_Weights[layer] = weight;
+        public float GetLayerWeight(int layer) => m_Weights.TryGetValue(layer, out var w) ? w : layer == 0 ? 1 : 0;
+
+        void Fire(string name)
+        {
+            foreach (var ev in clipEvents.Where(e => e.parameter == name))
+                s_All.Add((this, ev, Time.time + ev.delay));
+        }
+
+        // Sends the clip events that are due; a bool's event is dropped when the bool went false.
+        internal static void StepAll()
+        {
+            var due = s_All.Where(e => e.time <= Time.time).ToArray();
+            s_All.RemoveAll(e => e.time <= Time.time);
+            foreach (var (anim, ev, _) in due)
+            {
+                if (Object.IsNull(anim) || !anim.enabled || !anim.gameObject.activeInHierarchy) continue;
+                if (anim.m_Params.TryGetValue(ev.parameter, out var v) && v is bool b && !b) continue;
+                Engine.Send(anim.gameObject, ev.method, null);
+            }
+        }
+    }
+}

@@ -1,0 +1,75 @@
+// Stand-in for Unity's navigation: an agent walks straight to its destination at its speed.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f, angularSpeed = 120, acceleration = 8, stoppingDistance, radius = 0.5f, height = 2, baseOffset;
+        public int avoidancePriority = 50;
+        public bool updateRotation = true, updatePosition = true, autoBraking = true;
+        [System.NonSerialized] Vector3 m_Destination;
+        [System.NonSerialized] bool m_HasPath, m_Stopped;
+        [System.NonSerialized] Vector3 m_Velocity;
+
+        public Vector3 destination { get => m_Destination; set => SetDestination(value); }
+        public bool SetDestination(Vector3 target) { m_Destination = target; m_HasPath = true; return true; }
+        public bool hasPath => m_HasPath;
+        public bool pathPending => false;
+        public bool isOnNavMesh => enabled && gameObject.activeInHierarchy;
+        public bool isStopped { get => m_Stopped; set => m_Stopped = value; }
+        public void Stop() { m_Stopped = true; m_Velocity = Vector3.zero; }
+        public void Resume() { m_Stopped = false; }
+        public void ResetPath() { m_HasPath = false; m_Velocity = Vector3.zero; }
+        public bool Warp(Vector3 p) { transform.position = p; m_HasPath = false; return true; }
+        public float remainingDistance => m_HasPath ? Flat(m_Destination - transform.position).magnitude : 0;
+        public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
+        public Vector3 desiredVelocity => m_HasPath && !m_Stopped ? Flat(m_Destination - transform.position).normalized * speed : Vector3.zero;
+        static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0, v.z);
+
+        internal static void StepAll(float dt)
+        {
+            foreach (var a in Engine.LiveObjects(typeof(NavMeshAgent)).Cast<NavMeshAgent>().ToArray())
+                if (a.enabled) a.Move(dt);
+        }
+        void Move(float dt)
+        {
+            m_Velocity = Vector3.zero;
+            if (!m_HasPath || m_Stopped || dt <= 0) return;
+            Vector3 pos = transform.position;
+            Vector3 to = Flat(m_Destination - pos);
+            float dist = to.magnitude;
+            if (dist <= Mathf.Max(stoppingDistance, 1e-3f)) { if (stoppingDistance <= 0) m_HasPath = false; return; }
+            float step = Mathf.Min(speed * dt, dist - stoppingDistance);
+            Vector3 dir = to / dist;
+            m_Velocity = dir * speed;
+            if (updatePosition) transform.position = pos + dir * step;
+            if (updateRotation) transform.rotation = Quaternion.LookRotation(dir);
+        }
+    }
+
+    public class NavMeshObstacle : Behaviour
+    {
+        public bool carving;
+        public Vector3 center, size = Vector3.one;
+    }
+
+    public class NavMeshPath
+    {
+        internal Vector3[] m_Corners = new Vector3[0];
+        public Vector3[] corners => m_Corners;
+        public void ClearCorners() => m_Corners = new Vector3[0];
+    }
+
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+        // The straight path's corners: the start and the target.
+        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
+        {
+            path.m_Corners = new[] { sourcePosition, targetPosition };
+            return true;
+        }
+    }
+}

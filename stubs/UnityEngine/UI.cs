@@ -1,0 +1,209 @@
+// Stand-in for Unity's UI, events and event system. The widgets keep their values; the host's tap
+// sends the pointer events of the EventTrigger on the object that the camera ray hits.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+    }
+
+    // Runtime listeners live in this object; persistent calls (the inspector's wiring) are
+    // serialized, so a copy made by Instantiate calls the copied targets.
+    public abstract class UnityEventBase
+    {
+        public List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        [NonSerialized] protected List<Delegate> m_Calls = new List<Delegate>();
+        /// <summary>For scene builders: wires the event to a method of a component, as the inspector does.</summary>
+        public void AddPersistentListener(Object target, string methodName) =>
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+        public void RemoveAllListeners() => m_Calls.Clear();
+        protected void InvokeAll(object[] args)
+        {
+            foreach (var pc in m_PersistentCalls.ToArray())
+            {
+                if (Object.IsNull(pc.target)) continue;
+                var m = pc.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .FirstOrDefault(x => x.Name == pc.methodName && x.GetParameters().Length <= args.Length);
+                if (m == null) continue;
+                try { m.Invoke(pc.target, m.GetParameters().Length == 0 ? null : args); }
+                catch (TargetInvocationException ex) { Engine.LogException(ex.InnerException); }
+            }
+            foreach (var d in m_Calls.ToArray())
+            {
+                try { d.DynamicInvoke(args); }
+                catch (TargetInvocationException ex) { Engine.LogException(ex.InnerException); }
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => m_Calls.Add(call);
+        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
+        public void Invoke() => InvokeAll(new object[0]);
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
+        public void Invoke(T0 arg0) => InvokeAll(new object[] { arg0 });
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7, UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14, Submit = 15, Cancel = 16 }
+
+    public class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+
+    public class BaseEventData
+    {
+        protected EventSystem m_EventSystem;
+        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+        public GameObject selectedObject { get => m_EventSystem?.currentSelectedGameObject; set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value); } }
+        public bool used { get; private set; }
+        public void Use() => used = true;
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position { get; set; }
+        public int pointerId { get; set; }
+        public GameObject pointerPress { get; set; }
+        public GameObject pointerEnter { get; set; }
+        public RaycastHit pointerCurrentRaycastHit { get; set; }
+    }
+
+    public class EventTrigger : MonoBehaviour
+    {
+        [Serializable] public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
+        [Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+        public List<Entry> triggers = new List<Entry>();
+        public List<Entry> delegates { get => triggers; set => triggers = value; }
+
+        internal void Execute(EventTriggerType id, BaseEventData data)
+        {
+            foreach (var e in triggers.ToArray()) if (e.eventID == id) e.callback.Invoke(data);
+        }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+        [NonSerialized] GameObject m_Selected;
+        public GameObject currentSelectedGameObject => m_Selected;
+        public void SetSelectedGameObject(GameObject go) => m_Selected = go;
+        public bool IsPointerOverGameObject() => false;
+        public bool IsPointerOverGameObject(int pointerId) => false;
+        void OnEnable() { current = this; }
+        void OnDisable() { if (current == this) current = null; }
+
+        // The tap of this frame: the camera ray's nearest hit, then that object's EventTrigger gets
+        // enter, down, up and click, and becomes the selected object.
+        internal static void Process()
+        {
+            if (!Input.s_Tapped || current == null) return;
+            Camera cam = Camera.main;
+            if (cam == null) return;
+            if (!Physics.Raycast(cam.ScreenPointToRay(Input.s_Position), out RaycastHit hit)) { current.m_Selected = null; return; }
+            EventTrigger trigger = hit.collider.GetComponentInParent<EventTrigger>();
+            current.m_Selected = trigger != null ? trigger.gameObject : null;
+            if (trigger == null) return;
+            var data = new PointerEventData(current) { position = Input.s_Position, pointerCurrentRaycastHit = hit, pointerPress = trigger.gameObject, pointerEnter = hit.collider.gameObject };
+            foreach (var id in new[] { EventTriggerType.PointerEnter, EventTriggerType.PointerDown, EventTriggerType.Select, EventTriggerType.PointerUp, EventTriggerType.PointerClick })
+                if (!Object.IsNull(trigger)) trigger.Execute(id, data);
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public Material material;
+        public bool raycastTarget = true;
+    }
+    public class MaskableGraphic : Graphic { }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public Font font;
+        public int fontSize = 14;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public Sprite sprite;
+        public Type type;
+        public float fillAmount = 1;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public Graphic targetGraphic;
+        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable] public class ButtonClickedEvent : Events.UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class InputField : Selectable
+    {
+        public string text = "";
+        public Text textComponent;
+    }
+
+    public class Shadow : UIBehaviour
+    {
+        public Color effectColor = new Color(0, 0, 0, 0.5f);
+        public Vector2 effectDistance = new Vector2(1, -1);
+    }
+    public class Outline : Shadow { }
+}
+
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public class Canvas : Behaviour
+    {
+        public RenderMode renderMode;
+        public int sortingOrder;
+        public Camera worldCamera;
+    }
+
+    public static partial class Engine
+    {
+        /// <summary>The host's tap: touch 0 and the mouse at ground point (x, z) for the next frame.</summary>
+        public static void Tap(float x, float z) { Input.Tap(new Vector2(x, z)); RunFrame(); }
+    }
+}
