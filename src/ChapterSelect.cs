@@ -77,7 +77,7 @@ public class ChapterSelect : MonoBehaviour {
 				cur.m_ChpaterID = m_ChapterID;
 				cur.m_StageID = m_StageID;
 				SoundMgr.Instance.ClickOption();
-				Loading.Instance.LoadScene(m_CurStageID);
+				Loading.Instance.LoadScene("Stage" + key);
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Animator: it keeps its parameters and layer weights. A scene builder may give
 // it clip events: after that bool is set true or that trigger is set, the method is sent to the
-// Animator's GameObject after the delay, as the clip's event would be.
+// Animator's GameObject after the delay, as the clip's event would be. The parameter "" is the entry
+// state, whose clip plays from when the builder gives the event.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,7 +29,9 @@ namespace UnityEngine
         /// <summary>For scene builders: the clip event that the parameter's state fires.</summary>
         public Animator AddClipEvent(string parameter, float delay, string method)
         {
-            clipEvents.Add(new AnimatorClipEvent { parameter = parameter, delay = delay, method = method });
+            var ev = new AnimatorClipEvent { parameter = parameter, delay = delay, method = method };
+            clipEvents.Add(ev);
+            if (parameter == "") s_All.Add((this, ev, Time.time + delay));
             return this;
         }
 
