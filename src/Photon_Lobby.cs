@@ -130,6 +130,8 @@ public class Photon_Lobby : MonoBehaviour
             // The ad time is stored in the share fields, so watching a video also starts the
             // ten-minute share lock.
             DateTime time = DateTime.Now;
+            PlayerStats.Instance.ShareYear = time.Year;
+            DataManager.Instance.SaveUserData("ShareYear", PlayerStats.Instance.ShareYear.ToString());
             PlayerStats.Instance.ShareMonth = time.Month;
             DataManager.Instance.SaveUserData("ShareMonth", PlayerStats.Instance.ShareMonth.ToString());
             PlayerStats.Instance.ShareDay = time.Day;
@@ -202,6 +204,8 @@ public class Photon_Lobby : MonoBehaviour
         DataManager.Instance.SaveUserData("ShareFaceBook", PlayerStats.Instance.ShareFaceBook.ToString());
 
         DateTime time = DateTime.Now;
+        PlayerStats.Instance.ShareYear = time.Year;
+        DataManager.Instance.SaveUserData("ShareYear", PlayerStats.Instance.ShareYear.ToString());
         PlayerStats.Instance.ShareMonth = time.Month;
         DataManager.Instance.SaveUserData("ShareMonth", PlayerStats.Instance.ShareMonth.ToString());
         PlayerStats.Instance.ShareDay = time.Day;
@@ -234,6 +238,8 @@ public class Photon_Lobby : MonoBehaviour
         DataManager.Instance.SaveUserData("ShareTwitter", PlayerStats.Instance.ShareTwitter.ToString());
 
         DateTime time = DateTime.Now;
+        PlayerStats.Instance.ShareYear = time.Year;
+        DataManager.Instance.SaveUserData("ShareYear", PlayerStats.Instance.ShareYear.ToString());
         PlayerStats.Instance.ShareMonth = time.Month;
         DataManager.Instance.SaveUserData("ShareMonth", PlayerStats.Instance.ShareMonth.ToString());
         PlayerStats.Instance.ShareDay = time.Day;
