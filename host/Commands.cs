@@ -1,4 +1,4 @@
-// The program's commands: wait, send, type, tap, show, load, quit.
+// The program's commands: wait, send, type, click, tap, show, load, quit.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -23,6 +23,10 @@ namespace Host
                 case "type":
                     var field = Find(w[1])?.GetComponent<InputField>();
                     if (field == null) Console.WriteLine("no InputField at " + w[1]); else field.text = w.Length > 2 ? rest(2) : "";
+                    break;
+                case "click":
+                    var target = Find(w[1]);
+                    if (target == null) Console.WriteLine("no object at " + w[1]); else Engine.Click(target);
                     break;
                 case "tap": Engine.Tap(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture)); break;
                 case "show": Show(w.Length > 1 ? w[1] : null); break;
@@ -56,8 +60,8 @@ namespace Host
             object value = null;
             if (arg != null)
             {
-                var p = go.GetComponents<MonoBehaviour>().Select(c => c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    .FirstOrDefault(m => m != null && m.GetParameters().Length == 1)?.GetParameters()[0].ParameterType;
+                var p = go.GetComponents<MonoBehaviour>().SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == 1)?.GetParameters()[0].ParameterType;
                 value = p == null || p == typeof(string) || p == typeof(object) ? arg : Convert.ChangeType(arg, p, CultureInfo.InvariantCulture);
             }
             go.SendMessage(method, value, SendMessageOptions.RequireReceiver);

@@ -45,7 +45,7 @@ public class Shop : MonoBehaviour
 		Transform messageButton = messageWindow.FindChild("Button_Yes");
 		m_BuyYes = messageButton.GetComponent<Button>();
 		m_BuyYesImg = messageButton.GetComponent<Image>();
-		m_BuyYesText = messageButton.GetComponentInChildren<Text>();
+		m_BuyYesText = messageButton.GetComponentInChildren<Text>(true);
 		m_BuyPriceText = messageWindow.FindChild("Text_Price").GetComponent<Text>();
 		m_BuyHeadText = messageWindow.FindChild("Text_Head").GetComponent<Text>();
 		m_Info = transform.FindChild("Panel/Panel_Info");

@@ -150,6 +150,10 @@ namespace UnityEngine
             if (!(c is MonoBehaviour mb)) return false;
             MethodInfo m = FindMethod(c.GetType(), name);
             if (m == null) return false;
+            // With an argument, an overload that takes it is chosen over one without parameters.
+            if (hasArg && m.GetParameters().Length == 0)
+                m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) ?? m;
             Invoke(mb, m, arg, hasArg);
             return true;
         }

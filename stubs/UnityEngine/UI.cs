@@ -16,6 +16,7 @@ namespace UnityEngine.Events
     {
         public Object target;
         public string methodName;
+        public object argument;
     }
 
     // Runtime listeners live in this object; persistent calls (the inspector's wiring) are
@@ -25,18 +26,20 @@ namespace UnityEngine.Events
         public List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] protected List<Delegate> m_Calls = new List<Delegate>();
         /// <summary>For scene builders: wires the event to a method of a component, as the inspector does.</summary>
-        public void AddPersistentListener(Object target, string methodName) =>
-            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+        public void AddPersistentListener(Object target, string methodName, object argument = null) =>
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         public void RemoveAllListeners() => m_Calls.Clear();
         protected void InvokeAll(object[] args)
         {
             foreach (var pc in m_PersistentCalls.ToArray())
             {
                 if (Object.IsNull(pc.target)) continue;
+                var a = pc.argument != null ? new[] { pc.argument } : args;
                 var m = pc.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(x => x.Name == pc.methodName && x.GetParameters().Length <= args.Length);
+                    .FirstOrDefault(x => x.Name == pc.methodName && x.GetParameters().Length <= a.Length
+                        && (pc.argument == null || x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType.IsInstanceOfType(pc.argument)));
                 if (m == null) continue;
-                try { m.Invoke(pc.target, m.GetParameters().Length == 0 ? null : args); }
+                try { m.Invoke(pc.target, m.GetParameters().Length == 0 ? null : a); }
                 catch (TargetInvocationException ex) { Engine.LogException(ex.InnerException); }
             }
             foreach (var d in m_Calls.ToArray())
@@ -136,6 +139,20 @@ namespace UnityEngine.EventSystems
             foreach (var id in new[] { EventTriggerType.PointerEnter, EventTriggerType.PointerDown, EventTriggerType.Select, EventTriggerType.PointerUp, EventTriggerType.PointerClick })
                 if (!Object.IsNull(trigger)) trigger.Execute(id, data);
         }
+
+        // The host's click on a UI object: it becomes the selected object, its EventTrigger gets
+        // the pointer events, then its Button's onClick runs when the Button is interactable.
+        internal static void Click(GameObject go)
+        {
+            if (current == null || !go.activeInHierarchy) return;
+            current.m_Selected = go;
+            var data = new PointerEventData(current) { pointerPress = go, pointerEnter = go };
+            var trigger = go.GetComponent<EventTrigger>();
+            foreach (var id in new[] { EventTriggerType.PointerEnter, EventTriggerType.PointerDown, EventTriggerType.Select, EventTriggerType.PointerUp, EventTriggerType.PointerClick })
+                if (trigger != null) trigger.Execute(id, data);
+            var button = go.GetComponent<UI.Button>();
+            if (button != null && button.isActiveAndEnabled && button.interactable) button.onClick.Invoke();
+        }
     }
 }
 
@@ -205,5 +222,7 @@ namespace UnityEngine
     {
         /// <summary>The host's tap: touch 0 and the mouse at ground point (x, z) for the next frame.</summary>
         public static void Tap(float x, float z) { Input.Tap(new Vector2(x, z)); RunFrame(); }
+        /// <summary>The host's click: a finger on the UI object go, then a frame.</summary>
+        public static void Click(GameObject go) { EventSystems.EventSystem.Click(go); RunFrame(); }
     }
 }
