@@ -67,9 +67,8 @@ public class LoadScenes : MonoBehaviour
 
     IEnumerator Start()
     {
-        // The manifest must be loaded before LoadLevelAsync can resolve the scene bundle.
+        // Loads the manifest only; the scene's AssetBundleLoad starts the level through RunLoadScene.
         yield return StartCoroutine(Initialize());
-        yield return StartCoroutine(InitializeLevelAsync(sceneName, true));
     }    
 
     // Initialize the downloading url and AssetBundleManifest object.

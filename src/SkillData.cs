@@ -74,7 +74,7 @@ public class SkillData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fence tiers start at Fence2 and run to Fence4, so Fence1 never adds here; an active "Star"
+	/// Fence tiers start at Fence2 and run to Fence4, so Fence1 never adds here; an active "Star2"
 	/// adds a flat 50 on top.
 	/// </summary>
 	public static int AddFence()
@@ -93,7 +93,7 @@ public class SkillData : MonoBehaviour
 			}
 		}
 
-		PlayerSkillData star = PlayerStats.Instance.GetSkillData( "Star" );
+		PlayerSkillData star = PlayerStats.Instance.GetSkillData( "Star2" );
 		if( star != null )
 		{
 			if( star.m_SkillActive )
@@ -105,8 +105,8 @@ public class SkillData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes the highest active of AddTools2 and AddTools3 only, then adds 5 if "Star" is active,
-	/// e.g. AddTools3 = 10 with Star gives 15.
+	/// Takes the highest active of AddTools2 and AddTools3 only, then adds 5 if "Star2" is active,
+	/// e.g. AddTools3 = 10 with Star2 gives 15.
 	/// </summary>
 	public static int AddToolsBonus()
 	{
@@ -124,7 +124,7 @@ public class SkillData : MonoBehaviour
 			}
 		}
 		
-		PlayerSkillData star = PlayerStats.Instance.GetSkillData( "Star" );
+		PlayerSkillData star = PlayerStats.Instance.GetSkillData( "Star2" );
 		if( star != null )
 		{
 			if( star.m_SkillActive )
@@ -136,7 +136,7 @@ public class SkillData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Counts active StartAddItem1..4 plus "Star", so the result is 0 to 5.
+	/// Counts active StartAddItem1..4 plus "Star2", so the result is 0 to 5.
 	/// </summary>
 	public static int TotalStartItem()
 	{
@@ -152,7 +152,7 @@ public class SkillData : MonoBehaviour
 			}
 		}
 
-		bool star = PlayerStats.Instance.GetSkillActive( "Star" );
+		bool star = PlayerStats.Instance.GetSkillActive( "Star2" );
 		if( star )
 		{
 			++total;
@@ -162,7 +162,7 @@ public class SkillData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Counts active Suvivor1..4 plus "Star", giving 0 to 5.
+	/// Counts active Suvivor1..4 plus "Star2", giving 0 to 5.
 	/// </summary>
 	public static int TotalSuvivorCount()
 	{
@@ -178,7 +178,7 @@ public class SkillData : MonoBehaviour
 			}
 		}
 
-		bool star = PlayerStats.Instance.GetSkillActive( "Star" );
+		bool star = PlayerStats.Instance.GetSkillActive( "Star2" );
 		if( star )
 		{
 			++total;

@@ -1,6 +1,8 @@
-// Stand-in for Unity's AssetBundleManager (outside code).
-// SKELETON: the skill-tree issue works out and writes its behaviour.
+// Stand-in for Unity's AssetBundleManager (outside code). Nothing is downloaded: a bundle's scene is
+// the host's registered scene of that name, and LoadLevelAsync loads it through SceneManager, so the
+// operation's progress is that AsyncOperation's.
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using System.Collections;
 
 namespace AssetBundles
@@ -21,8 +23,18 @@ namespace AssetBundles
 
     public class AssetBundleManager : MonoBehaviour
     {
-        public static void SetMyAssetBundleURL(string url) { throw new System.NotImplementedException(); }
-        public static AssetBundleLoadOperation Initialize() { throw new System.NotImplementedException(); }
-        public static AssetBundleLoadOperation LoadLevelAsync(string assetBundleName, string levelName, bool isAdditive) { throw new System.NotImplementedException(); }
+        static string s_BaseDownloadingURL;
+
+        public static void SetMyAssetBundleURL(string url) { s_BaseDownloadingURL = url; }
+
+        // No manifest to download, so there is nothing to wait for.
+        public static AssetBundleLoadOperation Initialize() => null;
+
+        // Null when no scene of that name is registered (SceneManager logs the error).
+        public static AssetBundleLoadOperation LoadLevelAsync(string assetBundleName, string levelName, bool isAdditive)
+        {
+            AsyncOperation request = SceneManager.LoadSceneAsync(levelName, isAdditive ? LoadSceneMode.Additive : LoadSceneMode.Single);
+            return request == null ? null : new AssetBundleLoadLevelOperation { m_Request = request };
+        }
     }
 }
