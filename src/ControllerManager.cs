@@ -34,15 +34,15 @@ public class ControllerManager : MonoBehaviour
 
     public void OnClickDown(BaseEventData data) //지정
     {
-        // A player tap is checked before a knife tap. The knife's root is used because the knife
-        // object hangs under its owner.
+        // A player tap is checked before a knife tap. The knife's owner is the controller above
+        // it, since the knife object hangs under its owner.
         if (RayCast("TAG_PLAYER") || RayCast("TAG_PEOPLE"))
         {
             ChangePlayer(m_HitInfo.transform);
         }
         else if (RayCast("TAG_KNIFE"))
         {
-            ChangePlayer(m_HitInfo.transform.root);
+            ChangePlayer(m_HitInfo.transform.GetComponentInParent<PlayerController>().transform);
         }
         else if (m_CurPlayer)
         {

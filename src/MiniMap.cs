@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows or hides the object tagged TAG_MINIMAP. It starts in the hidden state.
+/// Shows or hides the object tagged TAG_MINIMAP, starting from the state the map is in.
 /// </summary>
 public class MiniMap : MonoBehaviour {
 
@@ -11,6 +11,7 @@ public class MiniMap : MonoBehaviour {
 	void Start ()
 	{
 		KGFMap = GameObject.FindGameObjectWithTag("TAG_MINIMAP").transform;
+		m_IsActive = KGFMap.gameObject.activeSelf;
 		
 	}
 

@@ -1,10 +1,14 @@
-// The Resources assets (prefabs and item lists): none until their issues bring them in.
+// The Resources assets (prefabs and item lists), by kind in their own files.
 using UnityEngine;
 
 namespace Host
 {
     public static class Prefabs
     {
-        public static void Register() { }
+        public static void Register()
+        {
+            ItemPrefabs.Register();
+            CharacterPrefabs.Register();
+        }
     }
 }

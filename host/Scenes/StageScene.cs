@@ -1,5 +1,12 @@
-// The stages Stage{chapter}_{stage}: near empty until their issue brings them in.
+// The stages Stage{chapter}_{stage}: one builder for all, with what the in-game scripts look up.
+// The map is a flat ground (layer Land, the touch catcher); one area a stage, whose values grow
+// with the chapter; the player starts at one of Point1..3 near the middle, survivors beside it,
+// patrolling zombies further out and the timed waves from the far end. Art is blank.
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityStandardAssets.Cameras;
 
 namespace Host
 {
@@ -8,7 +15,160 @@ namespace Host
         public static void Build(int chapter, int stage)
         {
             Kit.SoundMgr();
-            Kit.MainCamera();
+            Kit.EventSystem();
+            var rig = Kit.Obj("MultipurposeCameraRig");
+            Kit.MainCamera().transform.SetParent(rig.transform, false);
+            rig.Add<AutoCam>();
+
+            var ctrl = Kit.Obj("ControllerManager").Tagged("TAG_CTRLMGR").Add<ControllerManager>();
+            var ground = Kit.Obj("Ground").Layer("Land").At(0, -0.55f, 0);
+            ground.Add<BoxCollider>(c => c.size = new Vector3(200, 1, 200));
+            var down = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
+            down.callback.AddPersistentListener(ctrl, "OnClickDown");
+            ground.Add<EventTrigger>().triggers.Add(down);
+            for (int i = 1; i <= 3; i++) Kit.Obj("Point" + i).At(-4 + 4 * (i - 1), 0, 0);
+
+            GameUI();
+            var ui = Kit.Obj("UI/TargetPoint").Layer("Ignore Raycast");
+            ui.Add<SphereCollider>(c => { c.isTrigger = true; c.radius = 1; });
+            Kit.Text(ui, "Move/Canvas/Text");
+            ui.Add<TargetPoint>();
+            Kit.Obj("WeaponMgr").Add<WeaponMgr>();
+            Kit.Obj("PlayerEventTrigger").Add<PlayerEventTrigger>();
+            Inventory();
+            var map = Kit.Obj("KGFMapSystem").Tagged("TAG_MINIMAP");
+            map.Add<KGFMapSystem>();
+            map.Add<Animator>();
+            Kit.Image(map, "Canvas/Image").color = new Color(0, 0, 0, 0);
+            Theater();
+            Kit.Obj("GameManager").Add<GameManager>();
+            Areas(chapter, stage);
+            Kit.Obj("AllClear").At(0, 0, -40).Add<ResultBrige>();
+            Kit.Obj("ObjectPoolMgr").Add<ObjectPoolMgr>(p =>
+            {
+                p.m_ZombieNum = 6; p.m_MeltyZombieNum = 2; p.m_ReaperZombieNum = 1; p.m_TyrantZombieNum = 1; p.m_SuvivorNum = 1;
+            });
+        }
+
+        // The HUD (tag TAG_GAMEUI): counters, kills, notices, timer and the panels the scripts open.
+        static void GameUI()
+        {
+            var ui = Kit.Obj("GameUI").Tagged("TAG_GAMEUI");
+            ui.Add<Canvas>();
+            foreach (var icon in new[] { "Zombie", "Alert", "MoveCount", "Money", "Survivor", "Electronics", "Craft" })
+            {
+                Kit.Image(ui, "GameUIPanel/" + icon + "/Icon");
+                Kit.Text(ui, "GameUIPanel/" + icon + "/Text", "0");
+            }
+            Kit.Obj("Kills", ui).Add<Animator>();
+            Kit.Text(ui, "Kills/NumberText", "0");
+            Notice<Notice>(ui, "Notice", "Notice_Panel/UIPanel");
+            Notice<InfoNotice>(ui, "InfoNotice", "Notice_Panel/UIPanel");
+            var reward = Kit.Obj("Notice_Panel/Reward", ui);
+            foreach (var item in new[] { "Reward_Survivor", "Reward_Gold", "Reward_Exp" })
+                Kit.Text(reward, "Reward_Panel/Reward/" + item + "/Item/Number").transform.parent.parent.gameObject.Off();
+            Notice<RewardNotice>(ui, "Reward", "Reward_Panel");
+            var time = Kit.Obj("TimePanel", ui);
+            time.Add<Timer>(t => t.m_TextObj = Kit.Text(time, "Text_Time").gameObject);
+            Kit.Text(ui, "Exit_Panel/Text", "Exit the stage?").transform.parent.gameObject.Off();
+            foreach (var panel in new[] { "Continue_Panel", "HideOff_Button", "Build_Panel", "ResultPanel" }) Kit.Obj(panel, ui).Off();
+            Kit.Obj("Theater_Panel", ui).Off().Add<Animator>();
+            Kit.Obj("MiniMap_Button", ui).Add<MiniMap>();
+            ui.Add<global::GameUI>();
+
+            // The tutorial panel, off: a tutorial stage carries its lesson steps under Data.
+            var tutorial = Kit.Obj("Tutorail_Panel", ui).Off();
+            Kit.Text(tutorial, "Image/Title/Text");
+            Kit.Text(tutorial, "Image/BodyText");
+            Kit.Button(tutorial, "Image/Next_Button");
+            Kit.Image(tutorial, "CoverImage");
+            Kit.Obj("Data", tutorial);
+            tutorial.Add<Animator>();
+            tutorial.Add<Tutorial>();
+        }
+
+        // A notice hides itself when it wakes; its animator and text sit on the panel below it.
+        static void Notice<T>(GameObject ui, string name, string panel) where T : Notice
+        {
+            var notice = Kit.Obj("Notice_Panel/" + name, ui);
+            Kit.Obj(panel, notice).Add<Animator>();
+            Kit.Text(notice, panel + "/Text");
+            notice.Add<T>();
+        }
+
+        // The inventory (tag MainInventory): six slots that show the equipped items.
+        static void Inventory()
+        {
+            var inven = Kit.Obj("MainInventory").Tagged("MainInventory");
+            var slots = Kit.Obj("Slots - Inventory", inven);
+            for (int i = 0; i < 6; i++) Kit.Obj(i.ToString(), slots);
+            inven.Add<global::Inventory>(v => { v.SlotContainer = slots; v.prefabItem = ItemPrefabs.InventoryItem(); });
+            inven.Add<Inven_UI>();
+        }
+
+        // The area cutscenes: Area/Area<n>, each with its camera and animated object.
+        static void Theater()
+        {
+            var theater = Kit.Obj("TheaterMgr");
+            var area = Kit.Obj("Area/Area1", theater);
+            Kit.Obj("TheaterCamera", area).Off().Add<Camera>();
+            Kit.Obj("Theater_Object", area).Add<Animator>(a => a.enabled = false);
+            Kit.Obj("Area", theater).Add<AreaTheater>();
+            theater.Add<TheaterMgr>();
+        }
+
+        // The area manager (tag TAG_AREAMANAGER) and its one area.
+        static void Areas(int chapter, int stage)
+        {
+            var mgr = Kit.Obj("AreaManager").Tagged("TAG_AREAMANAGER");
+            var area = Kit.Obj("Area1", mgr);
+            var safe = Kit.Obj("SafeZone", area).At(0, 0, -40);
+            for (int i = 0; i < 3; i++) Kit.Obj("WayPoint" + i, safe).At(-5 + 5 * i, 0, -40);
+            safe.Add<SafeZone>();
+
+            // Respawn_Enemy: Pos0 is where the timed waves come from, Pos1..3 patrol their waypoints.
+            var enemyPos = new[] { new Vector3(0, 0, 60), new Vector3(35, 0, 30), new Vector3(-35, 0, 30), new Vector3(0, 0, 45) };
+            for (int i = 0; i < enemyPos.Length; i++)
+            {
+                var pos = Kit.Obj("Respawn_Enemy/Pos" + i, area);
+                pos.transform.position = enemyPos[i];
+                for (int w = 1; w <= 3; w++) Kit.Obj("WayPoint" + w, pos).transform.position = enemyPos[i] + new Vector3(6 * (w - 2), 0, 4 * (w % 2));
+            }
+            // Respawn_NPC: Pos2000..2004 beside the start, each with the two waypoints a survivor flees to.
+            for (int i = 0; i < 5; i++)
+            {
+                var pos = Kit.Obj("Respawn_NPC/Pos" + (2000 + i), area).At(-8 + 4 * i, 0, 6);
+                for (int w = 1; w <= 2; w++) Kit.Obj("WayPoint" + w, pos).At(-8 + 4 * i, 0, -10 - 5 * w);
+            }
+            for (int i = 1; i <= 5; i++) Kit.Obj("Respawn_Item/Item" + i, area).At(-20 + 10 * (i - 1), 0, 15);
+            for (int i = 1; i <= 6; i++) Kit.Obj("Respawn_Item/Bonus_Item/Bonus" + i, area).At(-10 + 4 * (i - 1), 0, -8);
+            Kit.Obj("Bombs", area).At(0, 0, 25);
+            Kit.Obj("DestroyObjects/Alarm", area).Off();
+
+            var zombies = new List<string> { "Zombie", "MeltyZombie" };
+            if (chapter >= 2) zombies.Add("ReaperZombie");
+            if (chapter >= 3) zombies.Add("TyrantZombie");
+            area.Add<AreaInfo>(a =>
+            {
+                a.m_AreaID = 1; a.m_Timer = 60; a.m_MoveCount = 10; a.m_RespawnCount_Item = 5;
+                a.m_RespawnMin_Enemy = 4; a.m_RespawnMax_Enemy = 8; a.m_RespawnPosID_Enemy = 0; a.m_RespawnCount_Enemy = 6 + 2 * chapter + stage / 2;
+                a.m_RespawnList_Enemy = zombies;
+                a.m_RewardGold = 100 * chapter + 20 * stage; a.m_RewardExp = 50 * chapter; a.m_RewardSurvivor = 2;
+                a.m_ZHp = 100 + 20 * chapter; a.m_ZPower = 40 + 10 * chapter; a.m_ZWalkSpeed = 1.5f; a.m_ZRunSpeed = 5;
+                a.m_MHp = 150 + 20 * chapter; a.m_MPower = 50 + 10 * chapter; a.m_MWalkSpeed = 1.2f; a.m_MRunSpeed = 4;
+                a.m_RHp = 200 + 30 * chapter; a.m_RPower = 60 + 10 * chapter; a.m_RWalkSpeed = 2; a.m_RRunSpeed = 6;
+                a.m_THp = 800 + 100 * chapter; a.m_TPower = 120 + 10 * chapter; a.m_TWalkSpeed = 1; a.m_TRunSpeed = 3;
+            });
+
+            mgr.Add<AreaRespawn>();
+            mgr.Add<DropItemArea>(d =>
+            {
+                d.respwanStartTime = 10; d.respwanEndTime = 20; d.deleteTime = 120;
+                d.m_ItemHealth = (GameObject)Resources.Load("Item_Health"); d.m_ItemAmmo = (GameObject)Resources.Load("Item_Ammo");
+                d.m_ItemTool = (GameObject)Resources.Load("Item_Tool"); d.m_ItemGold = (GameObject)Resources.Load("Item_Gold");
+            });
+            mgr.Add<AreaClearBonusUI>();
+            mgr.Add<AreaManager>();
         }
     }
 }

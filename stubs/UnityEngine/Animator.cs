@@ -41,7 +41,12 @@ namespace UnityEngine
         public bool GetBool(string name) => m_Params.TryGetValue(name, out var v) && v is bool b && b;
         public void SetTrigger(string name) { m_Params[name] = true; Fire(name); }
         public void ResetTrigger(string name) => m_Params[name] = false;
-        public void SetInteger(string name, int value) => m_Params[name] = value;
+        public void SetInteger(string name, int value)
+        {
+            int was = GetInteger(name);
+            m_Params[name] = value;
+            if (value != 0 && value != was) Fire(name);
+        }
         public int GetInteger(string name) => m_Params.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetFloat(string name, float value) => m_Params[name] = value;
         public float GetFloat(string name) => m_Params.TryGetValue(name, out var v) && v is float f ? f : 0;
@@ -62,7 +67,7 @@ namespace UnityEngine
             foreach (var (anim, ev, _) in due)
             {
                 if (Object.IsNull(anim) || !anim.enabled || !anim.gameObject.activeInHierarchy) continue;
-                if (anim.m_Params.TryGetValue(ev.parameter, out var v) && v is bool b && !b) continue;
+                if (anim.m_Params.TryGetValue(ev.parameter, out var v) && (v is bool b && !b || v is int i && i == 0)) continue;
                 Engine.Send(anim.gameObject, ev.method, null);
             }
         }

@@ -95,7 +95,7 @@ namespace UnityEngine
         public float depth;
         // The enabled camera tagged MainCamera.
         public static Camera main => Engine.LiveObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
-        public Ray ScreenPointToRay(Vector3 p) => new Ray(new Vector3(p.x, transform.position.y + 1000f, p.y), Vector3.down);
+        public Ray ScreenPointToRay(Vector3 p) => new Ray(new Vector3(p.x, transform.position.y, p.y), Vector3.down);
         public Vector3 WorldToScreenPoint(Vector3 w) => new Vector3(w.x, w.z, transform.position.y - w.y);
         public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3(p.x, transform.position.y - p.z, p.y);
     }

@@ -1,5 +1,7 @@
-// Stand-in for the Inventory Master asset-store package (compiled with the game's scripts).
-// SKELETON: the stage-core issue works out and writes its behaviour.
+// Stand-in for the Inventory Master asset-store package (compiled with the game's scripts), as the
+// game uses it in a stage: the inventory shows the equipped items in its slots (SlotContainer's
+// children), each item showing the ammo of that gun under the weapon root that WeaponMgr holds;
+// pressing a slot's item (runItem) puts that weapon in the selected survivor's hand.
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -28,15 +30,70 @@ public class ItemDataBaseList : ScriptableObject
 
 public class Inventory : MonoBehaviour
 {
+    // The slots; an item sits in a slot as its child 0.
     public GameObject SlotContainer;
-    public void addItemToInventory(int id) { throw new System.NotImplementedException(); }
-    public void updateItemList() { throw new System.NotImplementedException(); }
-    public void ItemRefresh(int slot) { throw new System.NotImplementedException(); }
+    // The item shown in a slot: ItemOnObject and ConsumeItem, child 0 its icon, child 1 its number.
+    public GameObject prefabItem;
+
+    // Puts the database's item of that id into the first empty slot.
+    public void addItemToInventory(int id)
+    {
+        ItemDataBaseList database = (ItemDataBaseList)Resources.Load("ItemDatabase");
+        Item item = database ? database.getItemByID(id) : null;
+        if (item == null) return;
+        Transform slots = SlotContainer.transform;
+        for (int i = 0; i < slots.childCount; i++)
+        {
+            if (slots.GetChild(i).childCount != 0) continue;
+            GameObject obj = (GameObject)Instantiate(prefabItem, slots.GetChild(i));
+            obj.name = "Item";
+            item = item.getCopy();
+            obj.GetComponent<ItemOnObject>().item = item;
+            ConsumeItem consume = obj.GetComponent<ConsumeItem>();
+            consume.item = item;
+            consume.m_SlotNum = i;
+            ItemRefresh(i);
+            return;
+        }
+    }
+
+    public void updateItemList()
+    {
+        for (int i = 0; i < SlotContainer.transform.childCount; i++) ItemRefresh(i);
+    }
+
+    // The slot's number shows the ammo of its gun under WeaponMgr's weapon root.
+    public void ItemRefresh(int slot)
+    {
+        Transform tr = SlotContainer.transform.GetChild(slot);
+        Transform root = WeaponMgr.Instance.m_WeaponRoot;
+        if (tr.childCount == 0 || root == null) return;
+        Item item = tr.GetChild(0).GetComponent<ItemOnObject>().item;
+        if (item.weaponID < 0 || item.weaponID >= root.childCount) return;
+        Gun gun = root.GetChild(item.weaponID).GetComponent<Gun>();
+        if (gun) item.itemValue = gun.m_CurBulletNum;
+    }
 }
 
 public class ConsumeItem : MonoBehaviour
 {
     public Item item;
     public int m_SlotNum;
-    public void runItem() { throw new System.NotImplementedException(); }
+
+    // Uses the item: a gun or the knife goes into the selected survivor's hand.
+    public void runItem()
+    {
+        WeaponMgr weapon = WeaponMgr.Instance;
+        ControllerManager ctrl = GameObject.FindGameObjectWithTag("TAG_CTRLMGR").GetComponent<ControllerManager>();
+        if (ctrl.m_CurPlayer == null) return;
+        if (item.itemType == ItemType.UFPS_Weapon || item.itemType == ItemType.UFPS_SubGun)
+            weapon.EquipWeapon(item, this);
+        else if (item.itemType == ItemType.UFPS_Knife)
+            weapon.EquipKnife(item, this);
+        else return;
+        ctrl.m_CurPlayer.ChangeWeapon();
+        Inventory inven = GetComponentInParent<Inventory>();
+        inven.ItemRefresh(m_SlotNum);
+        inven.GetComponent<Inven_UI>().ActiveInven(inven, item);
+    }
 }
