@@ -29,7 +29,8 @@ namespace Game.Tests
         static PlayerController Player => GameObject.FindGameObjectWithTag("TAG_PLAYER").GetComponent<PlayerController>();
         static string Hud(string icon) => Play.Text("GameUI/GameUIPanel/" + icon + "/Text");
         static string Notice => Play.Text("GameUI/Notice_Panel/Notice/Notice_Panel/UIPanel/Text");
-        static void Tap(Transform t) => Play.Run($"tap {t.position.x} {t.position.z}");
+        static void Tap(Vector3 p) => Play.Run(System.FormattableString.Invariant($"tap {p.x} {p.z}"));
+        static void Tap(Transform t) => Tap(t.position);
 
         [Fact]
         public void StageStartMakesThePlayerSurvivorsZombiesHudAndTimer()
@@ -60,7 +61,7 @@ namespace Game.Tests
             Play.Wait(2);
             Assert.Equal("0:57", Play.Text("GameUI/TimePanel/Text_Time"));
         }
-    
+
         [Fact]
         public void TheCameraButtonCyclesSurvivorsAndTappingOneSelectsIt()
         {
@@ -94,7 +95,7 @@ namespace Game.Tests
             Play.Run("send GameManager OnClickCameraButton");
             Assert.Same(Game.m_ListTr[0], Ctrl.m_CurPlayer.transform);
             var tip = survivor.position + survivor.forward * 1.1f;
-            Play.Run($"tap {tip.x} {tip.z}");
+            Tap(tip);
             Assert.Same(survivor, Ctrl.m_CurPlayer.transform);
         }
 
@@ -103,8 +104,10 @@ namespace Game.Tests
         {
             Enter();
             var player = Player;
-            Play.Run("tap 20 20");
-            Assert.Equal(new Vector3(0, 0, 0), player.GetComponent<NavMeshAgent>().velocity);
+            var agent = player.GetComponent<NavMeshAgent>();
+            Play.Run("tap 20 20\nwait 0.2");
+            Assert.False(agent.hasPath);
+            Assert.Equal("10", Hud("MoveCount"));
             Tap(player.transform);
             Play.Run("tap 10 12\nwait 0.2");
             Assert.Equal("11", Hud("MoveCount"));
@@ -113,10 +116,10 @@ namespace Game.Tests
             Play.Wait(4);
             Assert.True((player.transform.position - new Vector3(10, 0, 12)).magnitude < 0.1f, player.transform.position.ToString());
             Assert.Equal(PlayerController.ePlayerState.Idle, player.m_State);
-            Assert.False(player.GetComponent<NavMeshAgent>().hasPath);
+            Assert.False(agent.hasPath);
             Assert.Empty(Engine.Errors);
         }
-    
+
         [Fact]
         public void PauseStopsTimeAndShowsExitNoResumesYesLoadsMapSelect()
         {
