@@ -41,6 +41,7 @@ namespace UnityEngine
         public bool GetBool(string name) => m_Params.TryGetValue(name, out var v) && v is bool b && b;
         public void SetTrigger(string name) { m_Params[name] = true; Fire(name); }
         public void ResetTrigger(string name) => m_Params[name] = false;
+        // An int parameter set to a new non-zero value fires its clip events too (an attack number).
         public void SetInteger(string name, int value)
         {
             int was = GetInteger(name);
