@@ -186,10 +186,9 @@ public class Bombs : Build
     }
 
     /// <summary>
-    /// This hides the non-virtual base method. Only calls made through a Bombs reference start the
-    /// countdown.
+    /// Completing the build shows the count, which starts the countdown.
     /// </summary>
-    public new void BuildComplete()
+    public override void BuildComplete()
     {
         // 건설 완료
         base.BuildComplete();

@@ -97,7 +97,7 @@ public class Build : MonoBehaviour
     /// <summary>
     /// 취소
     /// </summary>
-    public void BuildCancle()
+    public virtual void BuildCancle()
     {
         Destroy(m_Obj);
     }
@@ -105,7 +105,7 @@ public class Build : MonoBehaviour
     /// <summary>
     /// 설치완료
     /// </summary>
-    public void BuildComplete()
+    public virtual void BuildComplete()
     {
         m_NavObs.enabled = true;
 
@@ -144,7 +144,8 @@ public class Build : MonoBehaviour
         // Raycast for terrain 
         Vector3 vecResult;
 
-        // There must be at least one touch, since GetTouch(0) throws when there are none.
+        // Without a touch the object keeps the last position.
+        if (Input.touchCount == 0) return m_PrePos;
         Touch _touch = Input.GetTouch(0);
         ray = _touchCam.ScreenPointToRay(_touch.position);
 

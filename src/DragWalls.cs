@@ -33,7 +33,7 @@ public class DragWalls : Build
             ObjectMove();
         }        
     }
-    public void BuildCancle()
+    public override void BuildCancle()
     {
         Destroy(m_Obj);
     }
@@ -44,7 +44,7 @@ public class DragWalls : Build
         gameObject.layer = LayerMask.NameToLayer("Fence");
         return base.Building();
     }
-    public void BuildComplete()
+    public override void BuildComplete()
     {
         base.BuildComplete();
         m_MeshRen.material.shader = Shader.Find("Mobile/Bumped Diffuse");

@@ -32,8 +32,9 @@ public class ResultBrige : MonoBehaviour
     void OnTriggerEnter(Collider coll)
     {
         PlayerController player = coll.GetComponent<PlayerController>();
-        // A character already inside a safe zone is not counted twice.
-        if (player.m_bInSafeZone)
+        // Only characters count (not their sensors or zombies), and one already inside a safe zone
+        // is not counted twice.
+        if (player == null || player.m_bInSafeZone)
             return;
 
         // Survivor count is read before this entry is counted, then compared once m_Count is

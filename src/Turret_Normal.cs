@@ -109,7 +109,7 @@ public class Turret_Normal : Build
         m_DestroyAni.SetBool(name, flag);
     }
 
-    public void BuildCancle()
+    public override void BuildCancle()
     {
         base.BuildCancle();
     }
@@ -122,7 +122,7 @@ public class Turret_Normal : Build
         return base.Building();
     }
 
-    public void BuildComplete()
+    public override void BuildComplete()
     {
         base.BuildComplete();
 

@@ -9,6 +9,7 @@ namespace Host
         {
             ItemPrefabs.Register();
             CharacterPrefabs.Register();
+            BuildPrefabs.Register();
         }
     }
 }

@@ -43,11 +43,79 @@ namespace Host
             Theater();
             Kit.Obj("GameManager").Add<GameManager>();
             Areas(chapter, stage);
-            Kit.Obj("AllClear").At(0, 0, -40).Add<ResultBrige>();
+            Mission(stage);
             Kit.Obj("ObjectPoolMgr").Add<ObjectPoolMgr>(p =>
             {
                 p.m_ZombieNum = 6; p.m_MeltyZombieNum = 2; p.m_ReaperZombieNum = 1; p.m_TyrantZombieNum = 1; p.m_SuvivorNum = 1;
             });
+        }
+
+        // What ends a stage and what the survivors build: the wall and turret buttons with their
+        // items and the build panel's buttons (Inven_UI), the area's bomb, the safe zone AllClear
+        // (every third stage needs the survival kit from the marker), the result panel, a door on
+        // the way to the safe zone and the fog of war, which follows the camera's survivor.
+        static void Mission(int stage)
+        {
+            var invenUI = Object.FindObjectOfType<Inven_UI>();
+            foreach (var item in new[] { BuildPrefabs.WallItem(), BuildPrefabs.TurretItem() })
+            {
+                var button = Kit.Button(invenUI.gameObject, "Build/" + item.itemName);
+                button.gameObject.Layer("InvenUI");
+                button.onClick.AddPersistentListener(button.gameObject.Add<ConsumeItem>(c => c.item = item), "runItem");
+                button.onClick.AddPersistentListener(invenUI, item.itemName == "Wall" ? "OnClickCreateWall" : "OnClickCreateTurret", item.itemName);
+            }
+            var panel = GameObject.Find("GameUI").transform.Find("Build_Panel").gameObject;
+            foreach (var name in new[] { "Rotation", "Done", "Cancel" })
+            {
+                var button = Kit.Button(panel, "Button_" + name);
+                button.gameObject.Layer("InvenUI");
+                button.onClick.AddPersistentListener(invenUI, name == "Rotation" ? "OnClickRoation" : name == "Done" ? "OnClickDone" : "OnClickCancle");
+            }
+
+            var area = GameObject.Find("AreaManager").transform.Find("Area1").gameObject;
+            var bomb = Kit.Obj("Bombs", area).At(-12, 0, 30).Tagged("TAG_BOMBS").Layer("Ignore Raycast");
+            bomb.Add<BoxCollider>(c => { c.center = new Vector3(0, 2, 0); c.size = new Vector3(4, 4, 4); });
+            bomb.Add<NavMeshObstacle>();
+            var count = Kit.Text(bomb, "Canvas/Bomb", "9");
+            count.enabled = false;
+            count.gameObject.Off().Add<Animator>();
+            Kit.Obj("Warning", bomb).Off();
+            var boom = Kit.Obj("Boom", bomb).Off();
+            boom.Add<ParticleSystem>();
+            BuildPrefabs.Progress(bomb, bomb.Add<Bombs>(b => { b.m_ProgressSpeed = 20; b.m_CountObj = count.gameObject; b.m_BoomObj = boom; }));
+            var marker = Kit.Obj("Target", area).At(25, 0, -10).Layer("Ignore Raycast");
+            marker.Add<BoxCollider>(c => { c.isTrigger = true; c.center = new Vector3(0, 2, 0); c.size = new Vector3(3, 4, 3); });
+            marker.Add<AudioSource>();
+            marker.Add<Target>();
+            var door = Kit.Obj("Doors/Door1", area).At(0, 0, -28).Layer("Ignore Raycast");
+            door.Add<BoxCollider>(c => { c.isTrigger = true; c.center = new Vector3(0, 2, 0); c.size = new Vector3(6, 4, 6); });
+            door.Add<Animator>(a => a.enabled = false);
+            door.Add<DoorAnimation>();
+
+            var allClear = Kit.Obj("AllClear").At(0, 0, -40).Layer("Ignore Raycast");
+            allClear.Add<BoxCollider>(c => { c.isTrigger = true; c.center = new Vector3(0, 2, 0); c.size = new Vector3(10, 4, 10); });
+            allClear.Add<ResultBrige>(r => r.m_IsSurvivalKit = stage % 3 == 0);
+            var result = GameObject.Find("GameUI").transform.Find("ResultPanel").gameObject;
+            Kit.Text(result, "Reward/Reward_Panel/Grade/Text");
+            Kit.Text(result, "Reward/Reward_Panel/Reward_Item/Money/Num", "0");
+            Kit.Text(result, "Reward/Reward_Panel/Reward_Item/Exp/Num", "0");
+            Kit.Text(result, "Result/Info/Alert_Info/Panel/Num", "0");
+            Kit.Text(result, "Result/Info/Time_Info/Panel/Num", "0:00");
+            var info = area.GetComponent<AreaInfo>();
+            result.Add<ResultData>(d => { d.m_Money = info.m_RewardGold; d.m_Exp = info.m_RewardExp; d.m_AlertMax = 2; d.m_TimeMax = info.m_Timer; d.m_TimeGrade = 0.8f; });
+            result.Add<Animator>().AddClipEvent("IsOpen", 1, "OnEventOpend");
+            var ui = result.Add<ResultUI>();
+            foreach (var (name, label, method) in new[] { ("Button_Exit", "Exit", "OnClickExit"), ("Button_Share", "Share +1000 Gold", "OnClickImpressing") })
+            {
+                var button = Kit.Button(result, name);
+                Kit.Text(button.gameObject, "Text", label);
+                button.onClick.AddPersistentListener(ui, method);
+            }
+
+            var fog = Kit.Obj("FogOfWarPlane").At(0, 6, 0);
+            fog.transform.localScale = new Vector3(200, 1, 200);
+            fog.Add<MeshRenderer>(r => r.sharedMaterial = new Material { name = "FogOfWar" });
+            GameObject.Find("MultipurposeCameraRig").Add<FogOfWar>();
         }
 
         // The HUD (tag TAG_GAMEUI): counters, kills, notices, timer and the panels the scripts open.
@@ -142,7 +210,6 @@ namespace Host
             }
             for (int i = 1; i <= 5; i++) Kit.Obj("Respawn_Item/Item" + i, area).At(-20 + 10 * (i - 1), 0, 15);
             for (int i = 1; i <= 6; i++) Kit.Obj("Respawn_Item/Bonus_Item/Bonus" + i, area).At(-10 + 4 * (i - 1), 0, -8);
-            Kit.Obj("Bombs", area).At(0, 0, 25);
             Kit.Obj("DestroyObjects/Alarm", area).Off();
 
             var zombies = new List<string> { "Zombie", "MeltyZombie" };

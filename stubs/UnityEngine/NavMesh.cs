@@ -1,4 +1,5 @@
-// Stand-in for Unity's navigation: an agent walks straight to its destination at its speed.
+// Stand-in for Unity's navigation: an agent walks straight to its destination at its speed; where
+// an enabled NavMeshObstacle stands in its way it slides along the obstacle's side or stops.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -30,6 +31,7 @@ namespace UnityEngine
 
         internal static void StepAll(float dt)
         {
+            s_Obstacles = Engine.LiveObjects(typeof(NavMeshObstacle)).Cast<NavMeshObstacle>().Where(o => o.enabled).ToArray();
             foreach (var a in Engine.LiveObjects(typeof(NavMeshAgent)).Cast<NavMeshAgent>().ToArray())
                 if (a.enabled) a.Move(dt);
         }
@@ -43,16 +45,27 @@ namespace UnityEngine
             if (dist <= Mathf.Max(stoppingDistance, 1e-3f)) { if (stoppingDistance <= 0) m_HasPath = false; return; }
             float step = Mathf.Min(speed * dt, dist - stoppingDistance);
             Vector3 dir = to / dist;
-            m_Velocity = dir * speed;
-            if (updatePosition) transform.position = pos + dir * step;
+            Vector3 move = dir * step;
+            if (Blocked(pos, pos + move)) move = !Blocked(pos, pos + new Vector3(move.x, 0, 0)) ? new Vector3(move.x, 0, 0) : !Blocked(pos, pos + new Vector3(0, 0, move.z)) ? new Vector3(0, 0, move.z) : Vector3.zero;
+            if (move == Vector3.zero) return;
+            m_Velocity = move.normalized * speed;
+            if (updatePosition) transform.position = pos + move;
             if (updateRotation) transform.rotation = Quaternion.LookRotation(dir);
         }
+        // An obstacle's box, widened by the agent's radius, is not walked into; an agent inside one may leave it.
+        static NavMeshObstacle[] s_Obstacles = new NavMeshObstacle[0];
+        bool Blocked(Vector3 from, Vector3 to) => s_Obstacles.Any(o => o.Inside(to, radius) && !o.Inside(from, radius));
     }
 
     public class NavMeshObstacle : Behaviour
     {
         public bool carving;
         public Vector3 center, size = Vector3.one;
+        internal bool Inside(Vector3 p, float r)
+        {
+            Bounds b = Engine.WorldBounds(transform, center, size);
+            return p.x >= b.min.x - r && p.x <= b.max.x + r && p.z >= b.min.z - r && p.z <= b.max.z + r;
+        }
     }
 
     public class NavMeshPath

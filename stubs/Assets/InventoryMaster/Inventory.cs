@@ -1,7 +1,8 @@
 // Stand-in for the Inventory Master asset-store package (compiled with the game's scripts), as the
 // game uses it in a stage: the inventory shows the equipped items in its slots (SlotContainer's
 // children), each item showing the ammo of that gun under the weapon root that WeaponMgr holds;
-// pressing a slot's item (runItem) puts that weapon in the selected survivor's hand.
+// pressing a slot's item (runItem) puts that weapon in the selected survivor's hand; a wall or
+// turret item (runItem) is handed to the build panel, and a placed turret gets its gun from it.
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -80,10 +81,23 @@ public class ConsumeItem : MonoBehaviour
     public Item item;
     public int m_SlotNum;
 
-    // Uses the item: a gun or the knife goes into the selected survivor's hand.
+    // Uses the item: a gun or the knife goes into the selected survivor's hand. A wall or turret
+    // item goes to the build panel (Inven_UI) when no build is being placed; its Done uses the item
+    // again, and the turret it placed (named itemName + m_TurretID) gets its gun and HP from it.
     public void runItem()
     {
         WeaponMgr weapon = WeaponMgr.Instance;
+        if (item.itemType == ItemType.UFPS_Fence_Material || item.itemType == ItemType.UFPS_Turret)
+        {
+            Inven_UI build = GameObject.FindGameObjectWithTag("MainInventory").GetComponent<Inven_UI>();
+            if (build.IsBuildReady()) build.m_ConsumeItem = this;
+            if (item.itemType == ItemType.UFPS_Turret && GameObject.Find(item.itemName + build.m_TurretID))
+            {
+                weapon.SetTurret(item, build.m_TurretID);
+                weapon.EquipTurret(item, build.m_TurretID);
+            }
+            return;
+        }
         ControllerManager ctrl = GameObject.FindGameObjectWithTag("TAG_CTRLMGR").GetComponent<ControllerManager>();
         if (ctrl.m_CurPlayer == null) return;
         if (item.itemType == ItemType.UFPS_Weapon || item.itemType == ItemType.UFPS_SubGun)
