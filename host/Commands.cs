@@ -15,7 +15,13 @@ namespace Host
         public static bool Run(string line)
         {
             string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            string rest(int n) => string.Join(" ", line.Trim().Split(' ', n + 1, StringSplitOptions.RemoveEmptyEntries).Skip(n));
+            // A path may hold spaces ("Slots - Inventory"): then it is the shortest run of words that names an object.
+            int extra = 0;
+            if (w.Length > 2 && new[] { "send", "type", "click", "show" }.Contains(w[0]) && Find(w[1]) == null)
+                for (int n = 2; n < w.Length && extra == 0; n++)
+                    if (Find(string.Join(" ", w.Skip(1).Take(n))) != null) extra = n - 1;
+            if (extra > 0) w = new[] { w[0], string.Join(" ", w.Skip(1).Take(extra + 1)) }.Concat(w.Skip(extra + 2)).ToArray();
+            string rest(int n) => string.Join(" ", line.Trim().Split(' ', n + extra + 1, StringSplitOptions.RemoveEmptyEntries).Skip(n + extra));
             switch (w[0])
             {
                 case "wait": Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); break;

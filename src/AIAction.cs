@@ -1050,6 +1050,7 @@ public class AIAction : MonoBehaviour
 			case (int)AIData.eAniState.DIE:
 				m_BurnoutSmoke.Stop();
 				StopAllCoroutines();
+				this.GetComponent<CapsuleCollider>().enabled = false;
 				Destroy(this.gameObject, 5.0f);
 				break;
 				

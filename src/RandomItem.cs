@@ -21,6 +21,7 @@ public class RandomItem : MonoBehaviour
     protected ItemDataBaseList m_ItemBullet;
     protected ItemDataBaseList m_ItemLife;
     protected ItemDataBaseList m_ItemMoney;
+    protected ItemDataBaseList m_ItemMaterial;
 
 
     public int  m_ItemGrade { get; set; }
@@ -55,6 +56,7 @@ public class RandomItem : MonoBehaviour
         m_ItemLife = (ItemDataBaseList)Resources.Load("DropItem_Life");
         m_ItemBullet = (ItemDataBaseList)Resources.Load("DropItem_Bullet");
         m_ItemMoney = (ItemDataBaseList)Resources.Load("DropItem_Money");
+        m_ItemMaterial = (ItemDataBaseList)Resources.Load("DropItem_Material");
     }
 
     /// <summary>
@@ -80,6 +82,10 @@ public class RandomItem : MonoBehaviour
             else if (m_ItemType == ItemType.UFPS_Money)
             {
                 _target = m_ItemMoney;
+            }
+            else if (m_ItemType == ItemType.UFPS_Fence_Material)
+            {
+                _target = m_ItemMaterial;
             }
 
 			// The index starts at 1, so entry 0 of each drop list is never picked.

@@ -1,6 +1,7 @@
 // The stages' characters as Resources prefabs: the player (EZPlayer), the survivors (People_0..4)
 // and the zombies (Zombie, MeltyZombie, ReaperZombie, TyrantZombie) with the children, tags,
 // layers, inspector values and clip events that the scripts look up. Art is blank.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -80,7 +81,7 @@ namespace Host
             go.Add<LineRenderer>(l => l.enabled = false);
             go.Add<EventTrigger>();
             // Model first: the controller takes the first Animator among its children.
-            Model(go, "Model/LOD_2-anims-separated").AddClipEvent("IsAssassination", 2.0f, "OnEventAssassinationFinish");
+            var model = Model(go, "Model/LOD_2-anims-separated").AddClipEvent("IsAssassination", 2.0f, "OnEventAssassinationFinish");
             Model(go, "Model/low melty zombie", active: false);
             var circle = Kit.Obj("Circle", go);
             circle.Add<MeshRenderer>();
@@ -112,7 +113,18 @@ namespace Host
                 gun.Add<Gun>(g => g.m_FireSound = Clip(gunName + "Fire"));
             }
             weapon.Add<Weapon>();
+            // The stab thrusts the knife 1.5 forward and back.
+            var knife = weapon.transform.Find("Knife");
+            model.AddClipPose("IsAssassination", 0.2f, knife, new Vector3(0, 0, 1.5f)).AddClipPose("IsAssassination", 0.8f, knife, Vector3.zero);
 
+            // A survivor (not the player) is also an NPC: it wanders between its spot's waypoints,
+            // flees from zombies and has its own HP; the controller comes after it, so the bar
+            // shows the controller's HP.
+            if (tag == "TAG_PEOPLE")
+            {
+                go.Add<AIData>(d => { d.m_HP = 300; d.m_WalkSpeed = 3; d.m_RunSpeed = 5; d.m_TraceSpeed = 5; });
+                go.Add<NPC>(n => n.m_BurnoutSmoke = smoke);
+            }
             go.Add<PlayerController>(p =>
             {
                 p.BurnoutSmoke = smoke;
@@ -125,6 +137,14 @@ namespace Host
         {
             var go = Body(name, "TAG_ZOMBIE", "Zombie");
             go.Add<NavMeshAgent>(a => { a.speed = walk; a.angularSpeed = 360; });
+            // The hands rest out of reach above the head; an attack swings one, then the other,
+            // down in front (a hit lands when a hand comes to touch a survivor).
+            var hands = new[] { -0.4f, 0.4f }.Select(x =>
+            {
+                var h = Kit.Obj(x < 0 ? "HandL" : "HandR", go).Tagged("TAG_HAND").Layer("Hand").At(x, 5, 0);
+                h.Add<BoxCollider>(c => c.size = new Vector3(0.3f, 0.3f, 0.6f));
+                return h.transform;
+            }).ToArray();
             // Model first: the AI takes the first active Animator among its children. A plain
             // zombie shows one of three bodies (each with a "zombie" mesh), picked when it wakes.
             var bodies = type == AIData.eType.ZOMBIE ? new[] { "Fat", "Female", "Male" } : new[] { "Body" };
@@ -134,15 +154,12 @@ namespace Host
                 anim.layerCount = layers;
                 anim.AddClipEvent("IsAssassination", 0.5f, "OnEventAssassinationEffect").AddClipEvent("IsAssassination", 1.5f, "OnEventAssassination");
                 if (type == AIData.eType.MELTY_ZOMBIE) anim.AddClipEvent("Attack", 0.5f, "OnEventAttack");
+                for (int i = 0; i < 2; i++)
+                    anim.AddClipPose("Attack", 0.3f + 0.3f * i, hands[i], hands[i].localPosition + new Vector3(0, -3, 1.5f)).AddClipPose("Attack", 0.5f + 0.3f * i, hands[i], hands[i].localPosition);
                 Kit.Obj("zombie", anim.gameObject).Add<SkinnedMeshRenderer>();
             }
-            foreach (var hand in new[] { "HandL", "HandR" })
-            {
-                var h = Kit.Obj(hand, go).Tagged("TAG_HAND").Layer("Hand").At(hand == "HandL" ? -0.4f : 0.4f, 2, 0.7f);
-                h.Add<BoxCollider>(c => c.size = new Vector3(0.3f, 0.3f, 0.6f));
-            }
             var sensor = Kit.Obj("Sensor", go).Layer("Ignore Raycast");
-            sensor.Add<BoxCollider>(c => { c.isTrigger = true; c.center = new Vector3(0, 2, 6); c.size = new Vector3(8, 4, 12); });
+            sensor.Add<BoxCollider>(c => { c.isTrigger = true; c.center = new Vector3(0, 2, 7); c.size = new Vector3(5, 4, 12); });
             sensor.Add<MeshRenderer>();
             Kit.Obj("MapIcon", go).Off().Add<KGFMapIcon>();
             HpBar(go, "EnemyHp_Panel");
@@ -169,8 +186,25 @@ namespace Host
                 d.m_ItemTool = (GameObject)Resources.Load("Item_Tool"); d.m_ItemGold = (GameObject)Resources.Load("Item_Gold");
             });
             if (type == AIData.eType.MELTY_ZOMBIE)
+            {
                 go.Add<LongAttack>(l => { l.m_ResourceObj = Projectile(); l.m_Speed = 1000; l.m_DestroyTime = 3; });
+                HideSpot(go);
+            }
             return go;
+        }
+
+        // The hide spot (the Hide skill), shown where a melty zombie died: standing in it fills its
+        // bar in 2 seconds, and the bar's completion disguises the player.
+        static void HideSpot(GameObject zombie)
+        {
+            var go = Kit.Obj("Hide", zombie).Tagged("TAG_HIDE").Layer("Ignore Raycast");
+            go.Add<SphereCollider>(c => { c.isTrigger = true; c.radius = 2; c.center = new Vector3(0, 1, 0); });
+            Kit.Obj("Canvas", go).Add<Canvas>(c => c.renderMode = RenderMode.WorldSpace);
+            Kit.Obj("Canvas/Panel/BuildingUI", go).Add<Animator>();
+            var bar = Kit.Obj("Canvas/Panel/ProgressRadialHollow", go);
+            bar.Add<Animator>();
+            var hide = go.Add<Hide>(h => h.m_ProgressSpeed = 50);
+            bar.Add<ProgressBar.ProgressRadialBehaviour>().OnCompleteMethods.AddPersistentListener(hide, "OnComplete");
         }
 
         // The melty zombie's spit: a body tagged TAG_ATTACKOBJ that leaves a splash where it hits.

@@ -17,7 +17,10 @@ namespace Host
             Kit.SoundMgr();
             Kit.EventSystem();
             var rig = Kit.Obj("MultipurposeCameraRig");
-            Kit.MainCamera().transform.SetParent(rig.transform, false);
+            var cam = Kit.MainCamera();
+            cam.transform.SetParent(rig.transform, false);
+            // Taps go to the ground and the survivors; a tap on a zombie reaches the ground under it.
+            cam.gameObject.Add<PhysicsRaycaster>(r => r.eventMask = LayerMask.GetMask("Land", "Player", "People"));
             rig.Add<AutoCam>();
 
             var ctrl = Kit.Obj("ControllerManager").Tagged("TAG_CTRLMGR").Add<ControllerManager>();
@@ -42,11 +45,13 @@ namespace Host
             Kit.Image(map, "Canvas/Image").color = new Color(0, 0, 0, 0);
             Theater();
             Kit.Obj("GameManager").Add<GameManager>();
+            // HideOff turns the disguised player back.
+            Kit.Button(GameObject.FindGameObjectWithTag("TAG_GAMEUI"), "HideOff_Button").onClick.AddPersistentListener(Object.FindObjectOfType<GameManager>(), "OnClickHideOff");
             Areas(chapter, stage);
             Kit.Obj("AllClear").At(0, 0, -40).Add<ResultBrige>();
             Kit.Obj("ObjectPoolMgr").Add<ObjectPoolMgr>(p =>
             {
-                p.m_ZombieNum = 6; p.m_MeltyZombieNum = 2; p.m_ReaperZombieNum = 1; p.m_TyrantZombieNum = 1; p.m_SuvivorNum = 1;
+                p.m_ZombieNum = 6; p.m_MeltyZombieNum = 2; p.m_ReaperZombieNum = 1; p.m_TyrantZombieNum = 1; p.m_SuvivorNum = 3;
             });
         }
 
@@ -72,6 +77,14 @@ namespace Host
             time.Add<Timer>(t => t.m_TextObj = Kit.Text(time, "Text_Time").gameObject);
             Kit.Text(ui, "Exit_Panel/Text", "Exit the stage?").transform.parent.gameObject.Off();
             foreach (var panel in new[] { "Continue_Panel", "HideOff_Button", "Build_Panel", "ResultPanel" }) Kit.Obj(panel, ui).Off();
+            // Continue: the price (or the revenant) with its icon, Yes and No; Yes fades it out.
+            var cont = Kit.Obj("Continue_Panel", ui);
+            Kit.Image(cont, "Panel/Panel_Money/Icon");
+            Kit.Text(cont, "Panel/Panel_Money/money");
+            var ask = cont.Add<Continue>(c => { c.m_GoldIcon = new Sprite { name = "Gold" }; c.m_Death = new Sprite { name = "Death" }; });
+            cont.Add<Animator>().AddClipEvent("FadeIn", 1, "OnAnimationEvent");
+            Kit.Button(cont, "Panel/Button_Yes").onClick.AddPersistentListener(ask, "OnYesButton");
+            Kit.Button(cont, "Panel/Button_No").onClick.AddPersistentListener(ask, "OnNoButton");
             Kit.Obj("Theater_Panel", ui).Off().Add<Animator>();
             Kit.Obj("MiniMap_Button", ui).Add<MiniMap>();
             ui.Add<global::GameUI>();

@@ -1,7 +1,8 @@
 // Stand-in for Unity's Animator: it keeps its parameters and layer weights. A scene builder may give
 // it clip events: after that bool is set true or that trigger is set, the method is sent to the
 // Animator's GameObject after the delay, as the clip's event would be. The parameter "" is the entry
-// state, whose clip plays from when the builder gives the event.
+// state, whose clip plays from when the builder gives the event. A clip may also move a collider
+// (a hand or a blade on a bone): after the delay, its target takes the clip's local position.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +15,8 @@ namespace UnityEngine
         public string parameter;
         public float delay;
         public string method;
+        public Transform target;
+        public Vector3 pose;
     }
 
     public class Animator : Behaviour
@@ -32,6 +35,13 @@ namespace UnityEngine
             var ev = new AnimatorClipEvent { parameter = parameter, delay = delay, method = method };
             clipEvents.Add(ev);
             if (parameter == "") s_All.Add((this, ev, Time.time + delay));
+            return this;
+        }
+
+        /// <summary>For scene builders: the clip moves target to the local position pose after the delay.</summary>
+        public Animator AddClipPose(string parameter, float delay, Transform target, Vector3 pose)
+        {
+            clipEvents.Add(new AnimatorClipEvent { parameter = parameter, delay = delay, target = target, pose = pose });
             return this;
         }
 
@@ -71,6 +81,7 @@ namespace UnityEngine
             foreach (var (anim, ev, _) in due)
             {
                 if (Object.IsNull(anim) || !anim.enabled || !anim.gameObject.activeInHierarchy) continue;
+                if (ev.method == null) { if (ev.target != null) ev.target.localPosition = ev.pose; continue; }
                 if (anim.m_Params.TryGetValue(ev.parameter, out var v) && (v is bool b && !b || v is int i && i == 0)) continue;
                 Engine.Send(anim.gameObject, ev.method, null);
             }

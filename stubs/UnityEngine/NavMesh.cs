@@ -14,7 +14,8 @@ namespace UnityEngine
         [System.NonSerialized] Vector3 m_Velocity;
 
         public Vector3 destination { get => m_Destination; set => SetDestination(value); }
-        public bool SetDestination(Vector3 target) { m_Destination = target; m_HasPath = true; return true; }
+        // The destination is the navmesh point under the target: the ground at the agent's height.
+        public bool SetDestination(Vector3 target) { m_Destination = new Vector3(target.x, transform.position.y, target.z); m_HasPath = true; return true; }
         public bool hasPath => m_HasPath;
         public bool pathPending => false;
         public bool isOnNavMesh => enabled && gameObject.activeInHierarchy;

@@ -113,6 +113,12 @@ namespace UnityEngine.EventSystems
         }
     }
 
+    // The camera's raycaster: a tap goes to the nearest hit on its event mask's layers.
+    public class PhysicsRaycaster : UIBehaviour
+    {
+        public LayerMask eventMask = -1;
+    }
+
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
@@ -131,7 +137,9 @@ namespace UnityEngine.EventSystems
             if (!Input.s_Tapped || current == null) return;
             Camera cam = Camera.main;
             if (cam == null) return;
-            if (!Physics.Raycast(cam.ScreenPointToRay(Input.s_Position), out RaycastHit hit)) { current.m_Selected = null; return; }
+            var raycaster = cam.GetComponent<PhysicsRaycaster>();
+            int mask = raycaster != null ? raycaster.eventMask.value : Physics.DefaultRaycastLayers;
+            if (!Physics.Raycast(cam.ScreenPointToRay(Input.s_Position), out RaycastHit hit, Mathf.Infinity, mask)) { current.m_Selected = null; return; }
             EventTrigger trigger = hit.collider.GetComponentInParent<EventTrigger>();
             current.m_Selected = trigger != null ? trigger.gameObject : null;
             if (trigger == null) return;

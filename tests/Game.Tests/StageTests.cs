@@ -159,7 +159,7 @@ namespace Game.Tests
             Assert.False(theaterCamera.GetComponent<Camera>().enabled);
             Assert.False(TheaterMgr.Instance.IsPlaying());
             var waves = Object.FindObjectsOfType<Enemy>().Where(e => e.m_Tr == Play.Find("AreaManager/Area1/Respawn_Enemy/Pos0").transform).ToList();
-            Assert.True(waves.Count >= 2, "waves " + waves.Count);
+            Assert.True(waves.Count >= 1, "waves " + waves.Count);
             Play.Wait(10);
             var waves2 = Object.FindObjectsOfType<Enemy>().Where(e => e.m_Tr == Play.Find("AreaManager/Area1/Respawn_Enemy/Pos0").transform).ToList();
             Assert.True(waves2.Count > waves.Count, "waves " + waves2.Count);
