@@ -137,12 +137,12 @@ namespace Host
         {
             var go = Body(name, "TAG_ZOMBIE", "Zombie");
             go.Add<NavMeshAgent>(a => { a.speed = walk; a.angularSpeed = 360; });
-            // The hands rest out of reach above the head; an attack swings one, then the other,
-            // down in front (a hit lands when a hand comes to touch a survivor).
+            // The hands (the arm's reach) rest out of reach above the head; an attack swings the
+            // right one down in front and back (a hit lands when it comes to touch a survivor).
             var hands = new[] { -0.4f, 0.4f }.Select(x =>
             {
                 var h = Kit.Obj(x < 0 ? "HandL" : "HandR", go).Tagged("TAG_HAND").Layer("Hand").At(x, 5, 0);
-                h.Add<BoxCollider>(c => c.size = new Vector3(0.3f, 0.3f, 0.6f));
+                h.Add<BoxCollider>(c => c.size = new Vector3(0.3f, 0.3f, 1.8f));
                 return h.transform;
             }).ToArray();
             // Model first: the AI takes the first active Animator among its children. A plain
@@ -154,8 +154,7 @@ namespace Host
                 anim.layerCount = layers;
                 anim.AddClipEvent("IsAssassination", 0.5f, "OnEventAssassinationEffect").AddClipEvent("IsAssassination", 1.5f, "OnEventAssassination");
                 if (type == AIData.eType.MELTY_ZOMBIE) anim.AddClipEvent("Attack", 0.5f, "OnEventAttack");
-                for (int i = 0; i < 2; i++)
-                    anim.AddClipPose("Attack", 0.3f + 0.3f * i, hands[i], hands[i].localPosition + new Vector3(0, -3, 1.5f)).AddClipPose("Attack", 0.5f + 0.3f * i, hands[i], hands[i].localPosition);
+                anim.AddClipPose("Attack", 0.5f, hands[1], hands[1].localPosition + new Vector3(0, -3, 0.9f)).AddClipPose("Attack", 0.9f, hands[1], hands[1].localPosition);
                 Kit.Obj("zombie", anim.gameObject).Add<SkinnedMeshRenderer>();
             }
             var sensor = Kit.Obj("Sensor", go).Layer("Ignore Raycast");
