@@ -155,7 +155,8 @@ public class Bombs : Build
     /// </summary>
     void ExplosionObject(Rigidbody rbody)
     {
-        if (rbody.GetComponent<AIData>())
+        // A zombie takes the damage; a survivor (an NPC too, so it carries AIData as well) dies.
+        if (rbody.GetComponent<Enemy>())
         {
             // The OnDamage receiver reads these six values by position.
             object[] param = new object[6];

@@ -204,12 +204,18 @@ namespace Game.Tests
         {
             Enter();
             var survivors = Survivors;
-            Walk(survivors[0], new Vector3(0, 0, -40), 7);
-            Walk(survivors[1], new Vector3(1, 0, -40), 7);
+            // A survivor is an NPC too and may wander off to its waypoints: the tap is repeated until it is in.
+            void Rescue(Transform survivor, Vector3 to)
+            {
+                Tap(survivor.position);
+                for (int i = 0; i < 20 && !survivor.GetComponent<PlayerController>().m_bInSafeZone; i++) { Tap(to); Play.Wait(0.5f); }
+            }
+            Rescue(survivors[0], new Vector3(0, 0, -40));
+            Rescue(survivors[1], new Vector3(1, 0, -40));
             Assert.False(Play.Shown("GameUI/ResultPanel"));
             Assert.Equal("Safe Zone", Notice);
             Assert.Equal(2, Object.FindObjectOfType<ResultBrige>().m_Count);
-            Walk(survivors[2], new Vector3(-1, 0, -40), 7);
+            Rescue(survivors[2], new Vector3(-1, 0, -40));
             Assert.Equal("Mission Complete", Notice);
             Play.Wait(1.2f);
             Assert.True(Play.Shown("GameUI/ResultPanel"));
