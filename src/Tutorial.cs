@@ -124,6 +124,8 @@ public class Tutorial : MonoBehaviour {
 
     public void OnClickPrev()
     {
+        // As with Next, Reset runs on the step being left: the Next button it hid comes back.
+        m_Data.Reset();
         m_LessonID--;
         if (m_LessonID <= 0)
         {

@@ -53,6 +53,7 @@ namespace Host
             {
                 p.m_ZombieNum = 6; p.m_MeltyZombieNum = 2; p.m_ReaperZombieNum = 1; p.m_TyrantZombieNum = 1; p.m_SuvivorNum = 3;
             });
+            TutorialSteps.Build(chapter, stage);
         }
 
         // What ends a stage and what the survivors build: the wall and turret buttons with their

@@ -176,12 +176,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheFirstLoginsStage1_1RunsAsAStageWithoutLessons()
+        public void TheFirstLoginsStage1_1RunsAsAStage()
         {
             Play.Start();
             Play.Wait(3);
             Assert.Equal("Stage1_1", Play.Scene);
-            Assert.False(Play.Shown("GameUI/Tutorail_Panel"));
             Assert.Equal(("3", "3", "0:57"), (Hud("Zombie"), Hud("Survivor"), Play.Text("GameUI/TimePanel/Text_Time")));
             Assert.Equal(3, Play.Find("MainInventory/Slots - Inventory").GetComponentsInChildren<ItemOnObject>().Length);
             Assert.Empty(Engine.Errors);
