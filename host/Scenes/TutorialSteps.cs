@@ -37,8 +37,9 @@ namespace Host
             switch (chapter * 10 + stage)
             {
                 case 11:
-                    var m = new[] { Marker("Marker1", 0, -12), Marker("Marker2", 8, -20), Marker("Marker3", -6, -28) };
-                    var safe = Marker("Marker4", 0, -40);
+                    var root = Kit.Obj("Markers");
+                    var m = new[] { Marker(root, "Marker1", 0, -12), Marker(root, "Marker2", 8, -20), Marker(root, "Marker3", -6, -28) };
+                    var safe = Marker(root, "Marker4", 0, -40);
                     Kit.Obj("TutorialFence");
                     Step<Lesson1_1>("Mission", "Lead the survivors to the safe zone.", m);
                     Step<Lesson1_1>("Safe zone", "Over there is the safe zone.", safe);
@@ -98,9 +99,9 @@ namespace Host
             panel.SetActive(true);
         }
 
-        static GameObject Marker(string name, float x, float z)
+        static GameObject Marker(GameObject root, string name, float x, float z)
         {
-            var marker = Kit.Obj("Markers/" + name).At(x, 0, z).Layer("Ignore Raycast");
+            var marker = Kit.Obj(name, root).At(x, 0, z).Layer("Ignore Raycast");
             marker.Add<BoxCollider>(c => { c.isTrigger = true; c.center = new Vector3(0, 2, 0); c.size = new Vector3(4, 4, 4); });
             marker.Add<Target>();
             return marker;
