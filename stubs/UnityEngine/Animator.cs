@@ -24,7 +24,6 @@ namespace UnityEngine
         internal static List<(Animator anim, AnimatorClipEvent ev, float time)> s_All = new List<(Animator, AnimatorClipEvent, float)>();
         public float speed = 1;
         public int layerCount = 1;
-        public bool applyRootMotion;
         public List<AnimatorClipEvent> clipEvents = new List<AnimatorClipEvent>();
         [NonSerialized] Dictionary<string, object> m_Params = new Dictionary<string, object>();
         [NonSerialized] Dictionary<int, float> m_Weights = new Dictionary<int, float>();
@@ -53,7 +52,6 @@ namespace UnityEngine
         }
         public bool GetBool(string name) => m_Params.TryGetValue(name, out var v) && v is bool b && b;
         public void SetTrigger(string name) { m_Params[name] = true; Fire(name); }
-        public void ResetTrigger(string name) => m_Params[name] = false;
         // An int parameter set to a new non-zero value fires its clip events too (an attack number).
         public void SetInteger(string name, int value)
         {
@@ -62,10 +60,7 @@ namespace UnityEngine
             if (value != 0 && value != was) Fire(name);
         }
         public int GetInteger(string name) => m_Params.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => m_Params[name] = value;
-        public float GetFloat(string name) => m_Params.TryGetValue(name, out var v) && v is float f ? f : 0;
         public void SetLayerWeight(int layer, float weight) => m_Weights[layer] = weight;
-        public float GetLayerWeight(int layer) => m_Weights.TryGetValue(layer, out var w) ? w : layer == 0 ? 1 : 0;
 
         void Fire(string name)
         {

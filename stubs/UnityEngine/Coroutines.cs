@@ -1,9 +1,8 @@
-// Stand-in for Unity's coroutines and Invoke: yield null, WaitForSeconds, WaitForEndOfFrame,
+// Stand-in for Unity's coroutines: yield null, WaitForSeconds, WaitForEndOfFrame,
 // WaitForFixedUpdate, nested IEnumerator or Coroutine, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -20,7 +19,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
         internal string m_MethodName;
         internal Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
@@ -42,7 +40,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+            var co = new Coroutine { m_Owner = owner, m_MethodName = methodName };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Step(co);
@@ -93,27 +91,6 @@ namespace UnityEngine
                 if (co.m_ResumeTime > Time.time) continue;
                 if (co.m_Until != null && !co.m_Until()) continue;
                 Step(co);
-            }
-        }
-
-        // ---------------------------------------------------------------- Invoke
-        class InvokeEntry { public MonoBehaviour owner; public string method; public float time; public float repeat; }
-        static List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) =>
-            s_Invokes.Add(new InvokeEntry { owner = mb, method = method, time = Time.time + time, repeat = repeat });
-        internal static void CancelInvoke(MonoBehaviour mb, string method) =>
-            s_Invokes.RemoveAll(i => i.owner == (object)mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-            s_Invokes.Any(i => i.owner == (object)mb && (method == null || i.method == method));
-        static void RunInvokes()
-        {
-            foreach (var inv in s_Invokes.ToArray())
-            {
-                if (inv.time > Time.time || !s_Invokes.Contains(inv)) continue;
-                if (inv.repeat > 0) inv.time += inv.repeat; else s_Invokes.Remove(inv);
-                if (inv.owner.m_Destroyed) { s_Invokes.Remove(inv); continue; }
-                if (!inv.owner.m_GameObject.activeInHierarchy) continue;
-                Call(inv.owner, inv.method);
             }
         }
     }

@@ -17,7 +17,6 @@ namespace UnityEngine
         static int s_Suspend;                     // > 0 while a scene or a clone is being built
         static List<GameObject> s_Pending = new List<GameObject>();
         static List<(Object obj, float time)> s_Destroys = new List<(Object, float)>();
-        static List<(float time, Action action)> s_Timers = new List<(float, Action)>();
         static List<(int frame, Action action)> s_FrameActions = new List<(int, Action)>();
 
         /// <summary>Errors logged (Debug.LogError, exceptions in scripts) since the last Reset.</summary>
@@ -32,7 +31,6 @@ namespace UnityEngine
         internal static void Register(GameObject go)
         {
             if (s_AssetScope > 0) { go.m_IsAsset = true; return; }
-            go.m_SceneHandle = SceneManager.s_Building ?? SceneManager.s_Active.handle;
             go.m_WasActive = s_Suspend == 0;
             s_Objects.Add(go);
             if (s_Suspend > 0) s_Pending.Add(go);
@@ -204,7 +202,7 @@ namespace UnityEngine
                 }
                 foreach (var g in go.Subtree().ToArray())
                 {
-                    foreach (var c in g.m_Components) { if (c is MonoBehaviour mb) { StopCoroutines(mb, r => true); CancelInvoke(mb, null); } c.m_Destroyed = true; }
+                    foreach (var c in g.m_Components) { if (c is MonoBehaviour mb) StopCoroutines(mb, r => true); c.m_Destroyed = true; }
                     g.m_Destroyed = true;
                 }
                 go.transform.m_Parent?.m_Children.Remove(go.transform);
@@ -218,7 +216,7 @@ namespace UnityEngine
                     Disable(b);
                     if (b.m_Awoken) Call(b, "OnDestroy");
                 }
-                if (c is MonoBehaviour mb) { StopCoroutines(mb, r => true); CancelInvoke(mb, null); }
+                if (c is MonoBehaviour mb) StopCoroutines(mb, r => true);
                 c.m_Destroyed = true;
                 c.m_GameObject?.m_Components.Remove(c);
             }
@@ -232,19 +230,15 @@ namespace UnityEngine
         }
 
         // ---------------------------------------------------------------- timers
-        /// <summary>Runs the action once game time has passed the delay (used by the service stand-ins).</summary>
-        internal static void After(float delay, Action action) => s_Timers.Add((Time.time + delay, action));
         /// <summary>Runs the action in a later frame, as a web request's answer arrives.</summary>
         internal static void NextFrame(Action action, int frames = 1) => s_FrameActions.Add((Time.frameCount + frames, action));
         static void RunTimers()
         {
-            var due = s_Timers.Where(t => t.time <= Time.time).ToArray();
-            s_Timers.RemoveAll(t => t.time <= Time.time);
             var dueF = s_FrameActions.Where(t => t.frame <= Time.frameCount).ToArray();
             s_FrameActions.RemoveAll(t => t.frame <= Time.frameCount);
-            foreach (var t in due.Concat(dueF.Select(f => (0f, f.action))))
+            foreach (var t in dueF)
             {
-                try { t.Item2(); } catch (Exception ex) { LogException(ex); }
+                try { t.action(); } catch (Exception ex) { LogException(ex); }
             }
         }
 
@@ -290,7 +284,6 @@ namespace UnityEngine
             EventSystems.EventSystem.Process();
             var scripts = Scripts().ToArray();
             CallAll("Update", scripts);
-            RunInvokes();
             RunTimers();
             ResumeCoroutines(CoWait.Frame);
             NavMeshAgent.StepAll(Time.deltaTime);
@@ -313,8 +306,8 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in s_Objects.ToArray()) if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
-            s_Objects.Clear(); s_Pending.Clear(); s_Destroys.Clear(); s_Timers.Clear(); s_FrameActions.Clear();
-            s_Coroutines.Clear(); s_Invokes.Clear(); s_Suspend = 0;
+            s_Objects.Clear(); s_Pending.Clear(); s_Destroys.Clear(); s_FrameActions.Clear();
+            s_Coroutines.Clear(); s_Suspend = 0;
             Errors.Clear(); QuitRequested = false;
             Time.Reset(); Random.InitState(0); Input.EndFrame(); Physics.Reset(); SceneManager.Reset(); Resources.Reset();
             Animator.s_All.Clear();

@@ -7,26 +7,21 @@ namespace UnityEngine
 {
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, angularSpeed = 120, acceleration = 8, stoppingDistance, radius = 0.5f, height = 2, baseOffset;
+        public float speed = 3.5f, angularSpeed = 120, acceleration = 8, stoppingDistance, radius = 0.5f;
         public int avoidancePriority = 50;
-        public bool updateRotation = true, updatePosition = true, autoBraking = true;
+        public bool updateRotation = true, updatePosition = true;
         [System.NonSerialized] Vector3 m_Destination;
         [System.NonSerialized] bool m_HasPath, m_Stopped;
-        [System.NonSerialized] Vector3 m_Velocity;
 
         public Vector3 destination { get => m_Destination; set => SetDestination(value); }
         // The destination is the navmesh point under the target: the ground at the agent's height.
         public bool SetDestination(Vector3 target) { m_Destination = new Vector3(target.x, transform.position.y, target.z); m_HasPath = true; return true; }
         public bool hasPath => m_HasPath;
-        public bool pathPending => false;
         public bool isOnNavMesh => enabled && gameObject.activeInHierarchy;
-        public bool isStopped { get => m_Stopped; set => m_Stopped = value; }
-        public void Stop() { m_Stopped = true; m_Velocity = Vector3.zero; }
+        public void Stop() { m_Stopped = true; }
         public void Resume() { m_Stopped = false; }
-        public void ResetPath() { m_HasPath = false; m_Velocity = Vector3.zero; }
         public bool Warp(Vector3 p) { transform.position = p; m_HasPath = false; return true; }
         public float remainingDistance => m_HasPath ? Flat(m_Destination - transform.position).magnitude : 0;
-        public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
         public Vector3 desiredVelocity => m_HasPath && !m_Stopped ? Flat(m_Destination - transform.position).normalized * speed : Vector3.zero;
         static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0, v.z);
 
@@ -38,7 +33,6 @@ namespace UnityEngine
         }
         void Move(float dt)
         {
-            m_Velocity = Vector3.zero;
             if (!m_HasPath || m_Stopped || dt <= 0) return;
             Vector3 pos = transform.position;
             Vector3 to = Flat(m_Destination - pos);
@@ -49,7 +43,6 @@ namespace UnityEngine
             Vector3 move = dir * step;
             if (Blocked(pos, pos + move)) move = !Blocked(pos, pos + new Vector3(move.x, 0, 0)) ? new Vector3(move.x, 0, 0) : !Blocked(pos, pos + new Vector3(0, 0, move.z)) ? new Vector3(0, 0, move.z) : Vector3.zero;
             if (move == Vector3.zero) return;
-            m_Velocity = move.normalized * speed;
             if (updatePosition) transform.position = pos + move;
             if (updateRotation) transform.rotation = Quaternion.LookRotation(dir);
         }
@@ -60,7 +53,6 @@ namespace UnityEngine
 
     public class NavMeshObstacle : Behaviour
     {
-        public bool carving;
         public Vector3 center, size = Vector3.one;
         internal bool Inside(Vector3 p, float r)
         {
@@ -73,12 +65,10 @@ namespace UnityEngine
     {
         internal Vector3[] m_Corners = new Vector3[0];
         public Vector3[] corners => m_Corners;
-        public void ClearCorners() => m_Corners = new Vector3[0];
     }
 
     public static class NavMesh
     {
-        public const int AllAreas = -1;
         // The straight path's corners: the start and the target.
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {

@@ -6,9 +6,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Sprite : Object { }
-    public class Mesh : Object { }
     public class Shader : Object
     {
         public static Shader Find(string name) => new Shader { name = name };
@@ -37,37 +35,29 @@ namespace UnityEngine
             get { if (m_Instance == null) m_Instance = sharedMaterial != null ? new Material(sharedMaterial) : new Material(); return m_Instance; }
             set { m_Instance = value; sharedMaterial = value; }
         }
-        public Material[] materials { get => new[] { material }; set => material = value.FirstOrDefault(); }
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
+        public Material[] materials => new[] { material };
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
 
     public class LineRenderer : Renderer
     {
-        [NonSerialized] Vector3[] m_Positions = new Vector3[0];
-        public float startWidth, endWidth;
         public bool useWorldSpace = true;
-        public int positionCount { get => m_Positions.Length; set => Array.Resize(ref m_Positions, value); }
-        public void SetVertexCount(int count) => positionCount = count;
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetPosition(int index, Vector3 p) { if (index >= 0 && index < m_Positions.Length) m_Positions[index] = p; }
-        public void SetPositions(Vector3[] ps) { m_Positions = (Vector3[])ps.Clone(); }
-        public Vector3 GetPosition(int index) => m_Positions[index];
+        public void SetVertexCount(int count) { }
+        public void SetWidth(float start, float end) { }
+        public void SetPosition(int index, Vector3 p) { }
+        public void SetPositions(Vector3[] ps) { }
     }
 
     public class ParticleSystem : Component
     {
         [NonSerialized] bool m_Playing;
-        public bool loop;
-        public bool isPlaying => m_Playing;
         public bool isStopped => !m_Playing;
         public void Play() => Play(true);
         public void Play(bool withChildren) => m_Playing = true;
         public void Pause(bool withChildren = true) => m_Playing = false;
         public void Stop() => Stop(true);
         public void Stop(bool withChildren) => m_Playing = false;
-        public void Clear(bool withChildren = true) { }
     }
 
     public class AudioClip : Object { }
@@ -76,31 +66,20 @@ namespace UnityEngine
         public AudioClip clip;
         [SerializeField] float m_Volume = 1;
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public float pitch = 1;
-        public bool loop, mute, playOnAwake = true;
-        [NonSerialized] bool m_Playing;
-        public bool isPlaying => m_Playing;
-        public void Play() => m_Playing = true;
-        public void Stop() => m_Playing = false;
-        public void Pause(bool withChildren = true) => m_Playing = false;
+        public bool loop;
+        public void Play() { }
+        public void Stop() { }
+        public void Pause(bool withChildren = true) { }
         public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60, orthographicSize = 5;
-        public bool orthographic;
-        public int cullingMask = -1;
-        public float depth;
         // The enabled camera tagged MainCamera.
         public static Camera main => Engine.LiveObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
         public Ray ScreenPointToRay(Vector3 p) => new Ray(new Vector3(p.x, transform.position.y, p.y), Vector3.down);
         public Vector3 WorldToScreenPoint(Vector3 w) => new Vector3(w.x, w.z, transform.position.y - w.y);
-        public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3(p.x, transform.position.y - p.z, p.y);
     }
-
-    public class Light : Behaviour { public float intensity = 1; public Color color = Color.white; }
 
     public class Font : Object
     {

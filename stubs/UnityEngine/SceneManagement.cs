@@ -9,11 +9,9 @@ namespace UnityEngine
     {
         internal bool m_Done;
         internal float m_Progress;
-        internal Action m_Complete;
         public bool isDone => m_Done;
         public float progress => m_Done ? 1f : m_Progress;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     public static partial class Engine
@@ -34,11 +32,7 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene
     {
-        internal int handle;
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool isLoaded => handle != 0;
-        public bool IsValid() => handle != 0;
     }
 
     public static class SceneManager
@@ -46,15 +40,9 @@ namespace UnityEngine.SceneManagement
         internal class Entry { public int index; public string name; public Action build; }
         internal static List<Entry> s_Registry = new List<Entry>();
         internal static Scene s_Active;
-        internal static int? s_Building;
-        internal static float s_LoadTime;
-        static int s_NextHandle = 1;
-        static List<Scene> s_Loaded = new List<Scene>();
         static List<(Entry entry, LoadSceneMode mode, AsyncOperation op, int frames)> s_Queue = new List<(Entry, LoadSceneMode, AsyncOperation, int)>();
 
-        public static int sceneCountInBuildSettings => s_Registry.Count(e => e.index >= 0);
         public static Scene GetActiveScene() => s_Active;
-        internal static Scene SceneOf(GameObject go) => s_Loaded.FirstOrDefault(s => s.handle == go.transform.root.gameObject.m_SceneHandle);
 
         static Entry Find(int index) => s_Registry.FirstOrDefault(e => e.index == index && index >= 0);
         static Entry Find(string name) => s_Registry.FirstOrDefault(e => e.name == name);
@@ -109,23 +97,20 @@ namespace UnityEngine.SceneManagement
             {
                 foreach (var go in Engine.LiveGameObjects().ToArray())
                     if (go.transform.parent == null && !go.m_DontDestroy) Engine.DestroyNow(go);
-                s_Loaded.Clear();
                 s_Queue.RemoveAll(q => q.op == null);
             }
-            var scene = new Scene { handle = s_NextHandle++, name = e.name, buildIndex = e.index };
-            s_Loaded.Add(scene);
-            if (mode == LoadSceneMode.Single) { s_Active = scene; s_LoadTime = Time.time; }
+            var scene = new Scene { name = e.name };
+            if (mode == LoadSceneMode.Single) s_Active = scene;
             Engine.Output("[scene] " + e.name + " loaded");
             Engine.Suspend();
-            s_Building = scene.handle;
             try { e.build(); }
             catch (Exception ex) { Engine.LogException(ex); }
-            finally { s_Building = null; Engine.Resume(); }
+            finally { Engine.Resume(); }
         }
 
         internal static void Reset()
         {
-            s_Queue.Clear(); s_Loaded.Clear(); s_Active = default; s_Building = null; s_LoadTime = 0;
+            s_Queue.Clear(); s_Active = default;
         }
     }
 }

@@ -54,7 +54,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
         public void Invoke() => InvokeAll(new object[0]);
     }
 
@@ -62,14 +61,13 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
         public void Invoke(T0 arg0) => InvokeAll(new object[] { arg0 });
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7, UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14, Submit = 15, Cancel = 16 }
+    public enum EventTriggerType { PointerEnter = 0, PointerDown = 2, PointerUp = 3, PointerClick = 4, Select = 9 }
 
     public class UIBehaviour : MonoBehaviour
     {
@@ -80,19 +78,12 @@ namespace UnityEngine.EventSystems
     {
         protected EventSystem m_EventSystem;
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public GameObject selectedObject { get => m_EventSystem?.currentSelectedGameObject; set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value); } }
-        public bool used { get; private set; }
-        public void Use() => used = true;
+        public GameObject selectedObject => m_EventSystem?.currentSelectedGameObject;
     }
 
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-        public int pointerId { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public RaycastHit pointerCurrentRaycastHit { get; set; }
     }
 
     public class EventTrigger : MonoBehaviour
@@ -105,7 +96,6 @@ namespace UnityEngine.EventSystems
             public TriggerEvent callback = new TriggerEvent();
         }
         public List<Entry> triggers = new List<Entry>();
-        public List<Entry> delegates { get => triggers; set => triggers = value; }
 
         internal void Execute(EventTriggerType id, BaseEventData data)
         {
@@ -124,9 +114,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; set; }
         [NonSerialized] GameObject m_Selected;
         public GameObject currentSelectedGameObject => m_Selected;
-        public void SetSelectedGameObject(GameObject go) => m_Selected = go;
-        public bool IsPointerOverGameObject() => false;
-        public bool IsPointerOverGameObject(int pointerId) => false;
         void OnEnable() { current = this; }
         void OnDisable() { if (current == this) current = null; }
 
@@ -143,7 +130,7 @@ namespace UnityEngine.EventSystems
             EventTrigger trigger = hit.collider.GetComponentInParent<EventTrigger>();
             current.m_Selected = trigger != null ? trigger.gameObject : null;
             if (trigger == null) return;
-            var data = new PointerEventData(current) { position = Input.s_Position, pointerCurrentRaycastHit = hit, pointerPress = trigger.gameObject, pointerEnter = hit.collider.gameObject };
+            var data = new PointerEventData(current);
             foreach (var id in new[] { EventTriggerType.PointerEnter, EventTriggerType.PointerDown, EventTriggerType.Select, EventTriggerType.PointerUp, EventTriggerType.PointerClick })
                 if (!Object.IsNull(trigger)) trigger.Execute(id, data);
         }
@@ -154,7 +141,7 @@ namespace UnityEngine.EventSystems
         {
             if (current == null || !go.activeInHierarchy) return;
             current.m_Selected = go;
-            var data = new PointerEventData(current) { pointerPress = go, pointerEnter = go };
+            var data = new PointerEventData(current);
             var trigger = go.GetComponent<EventTrigger>();
             foreach (var id in new[] { EventTriggerType.PointerEnter, EventTriggerType.PointerDown, EventTriggerType.Select, EventTriggerType.PointerUp, EventTriggerType.PointerClick })
                 if (trigger != null) trigger.Execute(id, data);
@@ -169,8 +156,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public Material material;
-        public bool raycastTarget = true;
     }
     public class MaskableGraphic : Graphic { }
 
@@ -183,7 +168,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Filled }
         public Sprite sprite;
         public Type type;
         public float fillAmount = 1;
@@ -192,8 +177,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
     }
 
     public class Button : Selectable
@@ -205,12 +188,10 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public string text = "";
-        public Text textComponent;
     }
 
     public class Shadow : UIBehaviour
     {
-        public Color effectColor = new Color(0, 0, 0, 0.5f);
         public Vector2 effectDistance = new Vector2(1, -1);
     }
     public class Outline : Shadow { }
@@ -218,12 +199,10 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { WorldSpace }
     public class Canvas : Behaviour
     {
         public RenderMode renderMode;
-        public int sortingOrder;
-        public Camera worldCamera;
     }
 
     public static partial class Engine

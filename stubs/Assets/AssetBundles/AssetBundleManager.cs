@@ -23,9 +23,7 @@ namespace AssetBundles
 
     public class AssetBundleManager : MonoBehaviour
     {
-        static string s_BaseDownloadingURL;
-
-        public static void SetMyAssetBundleURL(string url) { s_BaseDownloadingURL = url; }
+        public static void SetMyAssetBundleURL(string url) { }
 
         // No manifest to download, so there is nothing to wait for.
         public static AssetBundleLoadOperation Initialize() => null;

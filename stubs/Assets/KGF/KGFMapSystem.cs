@@ -19,7 +19,5 @@ public class KGFMapIcon : MonoBehaviour
         public float itsIconScale = 1;
     }
     public KGFDataMapIcon itsDataMapIcon = new KGFDataMapIcon();
-    bool m_IsBlinking;
-    public bool IsBlinking => m_IsBlinking;
-    public void SetIsBlinking(bool blinking) => m_IsBlinking = blinking;
+    public void SetIsBlinking(bool blinking) { }
 }

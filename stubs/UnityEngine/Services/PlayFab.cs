@@ -18,12 +18,11 @@ namespace PlayFab.SharedModels
 
 namespace PlayFab
 {
-    public enum PlayFabErrorCode { Unknown = 1, InvalidParams = 1000, AccountNotFound = 1001, AccountBanned = 1002, InvalidUsernameOrPassword = 1003, UsernameNotAvailable = 1009, NotAuthenticated = 1074 }
+    public enum PlayFabErrorCode { InvalidParams = 1000, AccountNotFound = 1001, AccountBanned = 1002, InvalidUsernameOrPassword = 1003, UsernameNotAvailable = 1009, NotAuthenticated = 1074 }
 
     public class PlayFabError
     {
         public int HttpCode;
-        public string HttpStatus;
         public PlayFabErrorCode Error;
         public string ErrorMessage;
         public Dictionary<string, List<string>> ErrorDetails;
@@ -81,13 +80,13 @@ namespace PlayFab
             });
         }
         static PlayFabError Fail(PlayFabErrorCode code, string message, Dictionary<string, List<string>> details = null) =>
-            new PlayFabError { HttpCode = 400, HttpStatus = "BadRequest", Error = code, ErrorMessage = message, ErrorDetails = details ?? new Dictionary<string, List<string>>() };
-        static PlayFabError NotLoggedIn() => new PlayFabError { HttpCode = 401, HttpStatus = "Unauthorized", Error = PlayFabErrorCode.NotAuthenticated, ErrorMessage = "Must be logged in to call this method", ErrorDetails = new Dictionary<string, List<string>>() };
+            new PlayFabError { HttpCode = 400, Error = code, ErrorMessage = message, ErrorDetails = details ?? new Dictionary<string, List<string>>() };
+        static PlayFabError NotLoggedIn() => new PlayFabError { HttpCode = 401, Error = PlayFabErrorCode.NotAuthenticated, ErrorMessage = "Must be logged in to call this method", ErrorDetails = new Dictionary<string, List<string>>() };
 
-        static LoginResult LogIn(Account a, bool created)
+        static LoginResult LogIn(Account a)
         {
             s_Current = a;
-            return new LoginResult { PlayFabId = a.PlayFabId, SessionTicket = a.PlayFabId + "-" + Guid.NewGuid().ToString("N"), NewlyCreated = created };
+            return new LoginResult { PlayFabId = a.PlayFabId, SessionTicket = a.PlayFabId + "-" + Guid.NewGuid().ToString("N") };
         }
         static Account NewAccount()
         {
@@ -112,13 +111,12 @@ namespace PlayFab
             Answer(() =>
             {
                 var a = Accounts.FirstOrDefault(x => x.DeviceId == request.AndroidDeviceId);
-                bool created = false;
                 if (a == null)
                 {
                     if (!request.CreateAccount) return (null, Fail(PlayFabErrorCode.AccountNotFound, "User not found"));
-                    a = NewAccount(); a.DeviceId = request.AndroidDeviceId; created = true; Save();
+                    a = NewAccount(); a.DeviceId = request.AndroidDeviceId; Save();
                 }
-                return (LogIn(a, created), null);
+                return (LogIn(a), null);
             }, resultCallback, errorCallback);
 
         public static void LoginWithPlayFab(LoginWithPlayFabRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback) =>
@@ -129,7 +127,7 @@ namespace PlayFab
                 var a = Accounts.FirstOrDefault(x => x.Username != null && string.Equals(x.Username, request.Username, StringComparison.OrdinalIgnoreCase));
                 if (a == null) return (null, Fail(PlayFabErrorCode.AccountNotFound, "User not found"));
                 if (a.Password != request.Password) return (null, Fail(PlayFabErrorCode.InvalidUsernameOrPassword, "Invalid username or password"));
-                return (LogIn(a, false), null);
+                return (LogIn(a), null);
             }, resultCallback, errorCallback);
 
         public static void RegisterPlayFabUser(RegisterPlayFabUserRequest request, Action<RegisterPlayFabUserResult> resultCallback, Action<PlayFabError> errorCallback) =>
@@ -142,8 +140,8 @@ namespace PlayFab
                 var a = NewAccount();
                 a.Username = request.Username; a.Password = request.Password; a.Email = request.Email;
                 Save();
-                var login = LogIn(a, true);
-                return (new RegisterPlayFabUserResult { PlayFabId = a.PlayFabId, SessionTicket = login.SessionTicket, Username = a.Username }, null);
+                LogIn(a);
+                return (new RegisterPlayFabUserResult { Username = a.Username }, null);
             }, resultCallback, errorCallback);
 
         public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest request, Action<UpdateUserTitleDisplayNameResult> resultCallback, Action<PlayFabError> errorCallback) =>
@@ -180,7 +178,7 @@ namespace PlayFab
         }
 
         public static void GetPhotonAuthenticationToken(GetPhotonAuthenticationTokenRequest request, Action<GetPhotonAuthenticationTokenResult> resultCallback, Action<PlayFabError> errorCallback) =>
-            Answer(() => s_Current == null ? (null, NotLoggedIn()) : (new GetPhotonAuthenticationTokenResult { PhotonCustomAuthenticationToken = "token-" + s_Current.PlayFabId }, (PlayFabError)null), resultCallback, errorCallback);
+            Answer(() => s_Current == null ? (null, NotLoggedIn()) : (new GetPhotonAuthenticationTokenResult(), (PlayFabError)null), resultCallback, errorCallback);
 
         // No advertising id on this machine.
         public static void GetAdvertisingId(out string advertisingIdType, out string advertisingIdValue, ref bool disableAdvertising)
@@ -196,21 +194,21 @@ namespace PlayFab.ClientModels
 
     public class LoginWithAndroidDeviceIDRequest : PlayFabRequestCommon
     {
-        public string AndroidDeviceId, OS, AndroidDevice, TitleId;
+        public string AndroidDeviceId, OS, AndroidDevice;
         public bool CreateAccount;
     }
     public class LoginWithPlayFabRequest : PlayFabRequestCommon { public string Username, Password, TitleId; }
-    public class LoginResult : PlayFabResultCommon { public string SessionTicket, PlayFabId; public bool NewlyCreated; }
+    public class LoginResult : PlayFabResultCommon { public string SessionTicket, PlayFabId; }
     public class RegisterPlayFabUserRequest : PlayFabRequestCommon { public string Username, Password, Email, TitleId; }
-    public class RegisterPlayFabUserResult : PlayFabResultCommon { public string PlayFabId, SessionTicket, Username; }
+    public class RegisterPlayFabUserResult : PlayFabResultCommon { public string Username; }
     public class UpdateUserTitleDisplayNameRequest : PlayFabRequestCommon { public string DisplayName; }
     public class UpdateUserTitleDisplayNameResult : PlayFabResultCommon { public string DisplayName; }
-    public class GetUserDataRequest : PlayFabRequestCommon { public string PlayFabId; public List<string> Keys; }
+    public class GetUserDataRequest : PlayFabRequestCommon { }
     public class UserDataRecord { public string Value; }
     public class GetUserDataResult : PlayFabResultCommon { public Dictionary<string, UserDataRecord> Data; }
     public class UpdateUserDataRequest : PlayFabRequestCommon { public Dictionary<string, string> Data; public List<string> KeysToRemove; }
     public class UpdateUserDataResult : PlayFabResultCommon { }
-    public class GetPhotonAuthenticationTokenRequest : PlayFabRequestCommon { public string PhotonApplicationId; }
-    public class GetPhotonAuthenticationTokenResult : PlayFabResultCommon { public string PhotonCustomAuthenticationToken; }
-    public class ItemInstance { public string ItemId, ItemInstanceId; }
+    public class GetPhotonAuthenticationTokenRequest : PlayFabRequestCommon { }
+    public class GetPhotonAuthenticationTokenResult : PlayFabResultCommon { }
+    public class ItemInstance { }
 }

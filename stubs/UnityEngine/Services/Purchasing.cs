@@ -7,14 +7,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum ProductType { Consumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PaymentDeclined }
+    public enum InitializationFailureReason { }
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);
     }
@@ -23,7 +22,7 @@ namespace UnityEngine.Purchasing
     public interface IAppleExtensions : IStoreExtension { void RestoreTransactions(Action<bool> callback); }
     public interface IGooglePlayConfiguration : IStoreConfiguration { void SetPublicKey(string key); }
     public interface IExtensionProvider { T GetExtension<T>() where T : IStoreExtension; }
-    public class ProductDefinition { public string id, storeSpecificId; public ProductType type; }
+    public class ProductDefinition { public string id, storeSpecificId; }
     public class Product { public ProductDefinition definition; public bool availableToPurchase; }
     public class ProductCollection
     {
@@ -44,14 +43,13 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             string storeId = storeIDs != null && storeIDs.TryGetValue(GooglePlay.Name, out var s) ? s : id;
-            m_Products.Add(new ProductDefinition { id = id, storeSpecificId = storeId, type = type });
+            m_Products.Add(new ProductDefinition { id = id, storeSpecificId = storeId });
             return this;
         }
     }
     class GooglePlayConfiguration : IGooglePlayConfiguration
     {
-        internal string m_PublicKey;
-        public void SetPublicKey(string key) => m_PublicKey = key;
+        public void SetPublicKey(string key) { }
     }
 
     // The store of one Initialize: its products, its listener, and the Apple extension.
