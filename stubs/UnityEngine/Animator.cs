@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: it keeps its parameters and layer weights. A scene builder may give
+// Stand-in for Unity's Animator: it keeps its parameters. A scene builder may give
 // it clip events: after that bool is set true or that trigger is set, the method is sent to the
 // Animator's GameObject after the delay, as the clip's event would be. The parameter "" is the entry
 // state, whose clip plays from when the builder gives the event. A clip may also move a collider
@@ -26,7 +26,6 @@ namespace UnityEngine
         public int layerCount = 1;
         public List<AnimatorClipEvent> clipEvents = new List<AnimatorClipEvent>();
         [NonSerialized] Dictionary<string, object> m_Params = new Dictionary<string, object>();
-        [NonSerialized] Dictionary<int, float> m_Weights = new Dictionary<int, float>();
 
         /// <summary>For scene builders: the clip event that the parameter's state fires.</summary>
         public Animator AddClipEvent(string parameter, float delay, string method)
@@ -60,7 +59,7 @@ namespace UnityEngine
             if (value != 0 && value != was) Fire(name);
         }
         public int GetInteger(string name) => m_Params.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void SetLayerWeight(int layer, float weight) => m_Weights[layer] = weight;
+        public void SetLayerWeight(int layer, float weight) { }
 
         void Fire(string name)
         {

@@ -122,7 +122,5 @@ namespace UnityEngine
         }
     }
 
-    public class RectTransform : Transform
-    {
-    }
+    public class RectTransform : Transform { }
 }
