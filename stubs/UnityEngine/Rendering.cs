@@ -43,10 +43,12 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         public bool useWorldSpace = true;
-        public void SetVertexCount(int count) { }
-        public void SetWidth(float start, float end) { }
-        public void SetPosition(int index, Vector3 p) { }
-        public void SetPositions(Vector3[] ps) { }
+        [NonSerialized] Vector3[] m_Positions = new Vector3[0];
+        float m_StartWidth, m_EndWidth;
+        public void SetVertexCount(int count) => Array.Resize(ref m_Positions, count);
+        public void SetWidth(float start, float end) { m_StartWidth = start; m_EndWidth = end; }
+        public void SetPosition(int index, Vector3 p) { if (index >= 0 && index < m_Positions.Length) m_Positions[index] = p; }
+        public void SetPositions(Vector3[] ps) => m_Positions = (Vector3[])ps.Clone();
     }
 
     public class ParticleSystem : Component
