@@ -1,5 +1,5 @@
 // Stand-in for Unity's static services: Time, Random, Debug, Application, SystemInfo, Input,
-// Resources, PlayerPrefs, WWW. Game time only; nothing sleeps.
+// Resources, WWW. Game time only; nothing sleeps.
 using System;
 using System.Collections.Generic;
 using System.Linq;
