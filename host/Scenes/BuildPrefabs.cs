@@ -44,14 +44,7 @@ namespace Host
             // Kinematic, so that a ghost gets the trigger messages of the buildings it overlaps.
             go.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
             go.Add<NavMeshObstacle>(o => { o.center = center; o.size = size; });
-            var bar = Kit.Obj("HPBarPos/Canvas/Objecct_Hp_Panel", go);
-            Kit.Obj("HPBarPos", go).At(0, 4, 0);
-            Kit.Obj("HPBarPos/Canvas", go).Add<Canvas>(c => c.renderMode = RenderMode.WorldSpace);
-            Kit.Image(bar, "Fill_Image").type = Image.Type.Filled;
-            Kit.Image(bar, "FillCover_Image").type = Image.Type.Filled;
-            Kit.Text(bar, "Hp_Text");
-            bar.Add<Animator>();
-            bar.Add<EnmeyHpBar>();
+            CharacterPrefabs.HpBar(go, "Objecct_Hp_Panel");
             Kit.Obj("Explosion", go).Add<ParticleSystem>();
             return go;
         }

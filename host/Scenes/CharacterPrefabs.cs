@@ -49,7 +49,7 @@ namespace Host
         static ParticleSystem Particle(GameObject go, string path) => Kit.Obj(path, go).Add<ParticleSystem>();
 
         // HPBarPos/Canvas/<panel>: the bar with its fill, trailing cover and number.
-        static void HpBar(GameObject go, string panel)
+        internal static void HpBar(GameObject go, string panel)
         {
             var bar = Kit.Obj("HPBarPos/Canvas/" + panel, go);
             Kit.Obj("HPBarPos", go).At(0, 5, 0);
