@@ -9,18 +9,7 @@ namespace Game.Tests
     {
         // A returning player with the starter items equipped and these skills learned this
         // session, in the stage that the map select's Play would load.
-        static void Enter(int chapter = 1, int stage = 2, params string[] skills)
-        {
-            var items = new[] { Backend.Item("M4", 13, 0, 0, true), Backend.Item("Mp5", 11, 0, 3, true), Backend.Item("Knife", 21, 0, 5, true) }
-                .SelectMany(d => d).ToDictionary(p => p.Key, p => p.Value);
-            Backend.Seed(Backend.UserData(chapter: chapter, stage: stage), items);
-            Play.Start(reset: false);
-            Play.Wait(1);
-            foreach (var skill in skills) PlayerStats.Instance.SetSkillData(skill, 1);
-            PlayerStats.Instance.m_CurStageInfo.m_ChpaterID = chapter;
-            PlayerStats.Instance.m_CurStageInfo.m_StageID = stage;
-            Play.Run($"load Stage{chapter}_{stage}\nwait 0.5");
-        }
+        static void Enter(int chapter = 1, int stage = 2, params string[] skills) => Play.EnterStage(chapter, stage, 0, skills);
 
         static PlayerController Player => GameObject.FindGameObjectWithTag("TAG_PLAYER").GetComponent<PlayerController>();
         static Transform[] Survivors => Object.FindObjectOfType<GameManager>().m_ListTr.ToArray();

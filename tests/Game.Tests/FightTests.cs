@@ -13,18 +13,7 @@ namespace Game.Tests
     {
         // A returning player with the starter items equipped (and any skills learned this session),
         // in the stage that the map select's Play would load.
-        static void Enter(int seed = 0, params string[] skills)
-        {
-            var items = new[] { Backend.Item("M4", 13, 0, 0, true), Backend.Item("Mp5", 11, 0, 3, true), Backend.Item("Knife", 21, 0, 5, true) }
-                .SelectMany(d => d).ToDictionary(p => p.Key, p => p.Value);
-            Backend.Seed(Backend.UserData(stage: 2), items);
-            Play.Start(reset: false);
-            Play.Wait(1);
-            foreach (var skill in skills) PlayerStats.Instance.SetSkillData(skill, 1);
-            PlayerStats.Instance.m_CurStageInfo.m_StageID = 2;
-            if (seed != 0) UnityEngine.Random.InitState(seed);
-            Play.Run("load Stage1_2\nwait 0.5");
-        }
+        static void Enter(int seed = 0, params string[] skills) => Play.EnterStage(1, 2, seed, skills);
 
         static PlayerController Player => GameObject.FindGameObjectWithTag("TAG_PLAYER").GetComponent<PlayerController>();
         static GameManager Game => Object.FindObjectOfType<GameManager>();

@@ -32,5 +32,22 @@ namespace Game.Tests
         public static string Text(string path) => Find(path).GetComponent<Text>().text;
         public static string Scene => SceneManager.GetActiveScene().name;
         public static bool Printed(string line) => Log.Any(l => l.Contains(line));
+
+        /// <summary>A returning player with the starter items equipped logs in to the lobby, learns these
+        /// skills this session and opens the stage as the map select's Play would.</summary>
+        public static void EnterStage(int chapter, int stage, int seed = 0, params string[] skills)
+        {
+            var items = new[] { Backend.Item("M4", 13, 0, 0, true), Backend.Item("Mp5", 11, 0, 3, true), Backend.Item("Knife", 21, 0, 5, true) }
+                .SelectMany(d => d).ToDictionary(p => p.Key, p => p.Value);
+            Backend.Seed(Backend.UserData(chapter: chapter, stage: stage), items);
+            Start(reset: false);
+            Wait(1);
+            Assert.Equal("Scene_Lobby", Scene);
+            foreach (var skill in skills) PlayerStats.Instance.SetSkillData(skill, 1);
+            PlayerStats.Instance.m_CurStageInfo.m_ChpaterID = chapter;
+            PlayerStats.Instance.m_CurStageInfo.m_StageID = stage;
+            if (seed != 0) UnityEngine.Random.InitState(seed);
+            Run($"load Stage{chapter}_{stage}\nwait 0.5");
+        }
     }
 }

@@ -11,18 +11,7 @@ namespace Game.Tests
     {
         // A returning player in the lobby with the starter items equipped, then the stage that the
         // map select's Play would load.
-        static void Enter(int chapter = 1, int stage = 2)
-        {
-            var items = new[] { Backend.Item("M4", 13, 0, 0, true), Backend.Item("Mp5", 11, 0, 3, true), Backend.Item("Knife", 21, 0, 5, true) }
-                .SelectMany(d => d).ToDictionary(p => p.Key, p => p.Value);
-            Backend.Seed(Backend.UserData(chapter: chapter, stage: stage), items);
-            Play.Start(reset: false);
-            Play.Wait(1);
-            Assert.Equal("Scene_Lobby", Play.Scene);
-            PlayerStats.Instance.m_CurStageInfo.m_ChpaterID = chapter;
-            PlayerStats.Instance.m_CurStageInfo.m_StageID = stage;
-            Play.Run($"load Stage{chapter}_{stage}\nwait 0.5");
-        }
+        static void Enter(int chapter = 1, int stage = 2) => Play.EnterStage(chapter, stage);
 
         static GameManager Game => Object.FindObjectOfType<GameManager>();
         static ControllerManager Ctrl => Object.FindObjectOfType<ControllerManager>();

@@ -34,17 +34,7 @@ namespace Game.Tests
         }
 
         // A returning player with the starter items, in the stage that the map select's Play would load.
-        static void Enter(int chapter, int stage)
-        {
-            var items = new[] { Backend.Item("M4", 13, 0, 0, true), Backend.Item("Mp5", 11, 0, 3, true), Backend.Item("Knife", 21, 0, 5, true) }
-                .SelectMany(d => d).ToDictionary(p => p.Key, p => p.Value);
-            Backend.Seed(Backend.UserData(chapter: chapter, stage: stage), items);
-            Play.Start(reset: false);
-            Play.Wait(1);
-            PlayerStats.Instance.m_CurStageInfo.m_ChpaterID = chapter;
-            PlayerStats.Instance.m_CurStageInfo.m_StageID = stage;
-            Play.Run($"load Stage{chapter}_{stage}\nwait 0.5");
-        }
+        static void Enter(int chapter, int stage) => Play.EnterStage(chapter, stage);
         static Enemy Nearest(Transform t) => Object.FindObjectsOfType<Enemy>().OrderBy(z => (z.transform.position - t.position).magnitude).First();
         // The selected survivor shoots that zombie until it is down.
         static void Shoot(Enemy zombie)
