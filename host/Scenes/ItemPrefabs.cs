@@ -72,16 +72,17 @@ namespace Host
             return go;
         }
 
-        /// <summary>The inventory's item: child 0 its icon, child 1 its number, child 4 the selection mark.</summary>
+        /// <summary>The inventory's item: child 0 its icon, child 1 its number, child 4 the selection mark;
+        /// a press on it uses the item.</summary>
         public static GameObject InventoryItem() => Engine.BuildAsset(() =>
         {
-            var go = Kit.Obj("Item");
+            var go = Kit.Obj("Item").Layer("InvenUI");
             Kit.Image(go, "Icon");
             Kit.Text(go, "Number");
             Kit.Image(go, "Frame");
             Kit.Image(go, "SlotCover").gameObject.Off();
             Kit.Image(go, "Select").gameObject.Off();
-            go.Add<ConsumeItem>();
+            go.Add<Button>().onClick.AddPersistentListener(go.Add<ConsumeItem>(), "runItem");
             go.Add<ItemOnObject>();
             return go;
         });

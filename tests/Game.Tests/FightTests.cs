@@ -31,7 +31,7 @@ namespace Game.Tests
         static string[] Shown(Component c) => c.GetComponentsInChildren<Text>().Where(t => t.enabled && t.gameObject.activeInHierarchy).Select(t => t.text).ToArray();
         static void Tap(Vector3 p) => Play.Run(FormattableString.Invariant($"tap {p.x} {p.z}"));
         static void Select(Component c) => Tap(c.transform.position);
-        static void Press(int slot) => Play.Run($"send MainInventory/Slots - Inventory/{slot}/Item runItem");
+        static void Press(int slot) => Play.Run($"click MainInventory/Slots - Inventory/{slot}/Item");
         static void Click(string path) => Play.Run("click GameUI/" + path);
 
         static void Until(Func<bool> done, float seconds = 30)
@@ -235,18 +235,19 @@ namespace Game.Tests
             var (player, survivor) = (Player, Survivor);
             var slots = Play.Find("MainInventory/Slots - Inventory").transform;
             bool[] Marked() => Enumerable.Range(0, 3).Select(i => slots.GetChild(i).GetChild(0).GetChild(4).gameObject.activeSelf).ToArray();
-            Select(survivor);
+            Select(player);
             Press(1);
-            Assert.Equal(new[] { false, true, false }, InHand(survivor));
+            Assert.Equal(new[] { false, true, false }, InHand(player));
             Assert.Equal(new[] { false, true, false }, Marked());
-            Assert.Same(Gun(survivor, 1), WeaponMgr.Instance.m_CurGun);
+            Assert.Same(Gun(player, 1), WeaponMgr.Instance.m_CurGun);
+            Play.Run("send GameManager OnClickCameraButton");
             Press(2);
             Assert.Equal(new[] { false, false, true }, InHand(survivor));
             Assert.Equal(new[] { false, false, true }, Marked());
             Assert.True(WeaponMgr.Instance.m_IsKnife);
             Select(player);
-            Assert.Equal(new[] { false, false, false }, InHand(player));
-            Assert.Equal(new[] { false, false, false }, Marked());
+            Assert.Equal(new[] { false, true, false }, InHand(player));
+            Assert.Equal(new[] { false, true, false }, Marked());
             Select(survivor);
             Assert.Equal(new[] { false, false, true }, Marked());
             Assert.Empty(Engine.Errors);

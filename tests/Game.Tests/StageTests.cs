@@ -79,7 +79,7 @@ namespace Game.Tests
             Enter();
             var survivor = Game.m_ListTr[2];
             Tap(survivor);
-            Play.Find("MainInventory/Slots - Inventory/2/Item").SendMessage("runItem");
+            Play.Run("click MainInventory/Slots - Inventory/2/Item");
             Assert.True(WeaponMgr.Instance.m_IsKnife);
             Play.Run("send GameManager OnClickCameraButton");
             Assert.Same(Game.m_ListTr[0], Ctrl.m_CurPlayer.transform);

@@ -73,7 +73,7 @@ namespace Game.Tests
             Next();
             Assert.True(markers[3].activeSelf);
             Walk(Survivors[1], 1, -40, () => Title == "Weapons");
-            Play.Run("send MainInventory/Slots - Inventory/0/Item runItem\nwait 0.1");
+            Play.Run("click MainInventory/Slots - Inventory/0/Item\nwait 0.1");
             Assert.Equal("Attack", Title);
             Assert.Equal("1", Backend.Saved()["Tutorial"]);
             var fence = Play.Find("AreaManager/Area1/DestroyObjects");
@@ -146,9 +146,9 @@ namespace Game.Tests
             Assert.False(marker.activeSelf);
             Next();
             Assert.True(Play.Shown("GameUI/Tutorail_Panel/Guide_Knife") && Play.Shown("GameUI/Tutorail_Panel/CoverImage"));
-            Play.Run("send MainInventory/Slots - Inventory/2/Item runItem\nwait 0.1");
+            Play.Run("click MainInventory/Slots - Inventory/2/Item\nwait 0.1");
             Assert.False(Play.Shown("GameUI/Tutorail_Panel/Guide_Knife") || Play.Shown("GameUI/Tutorail_Panel/CoverImage"));
-            Play.Run("send MainInventory/Slots - Inventory/0/Item runItem");
+            Play.Run("click MainInventory/Slots - Inventory/0/Item");
             Shoot(Nearest(player));
             Play.Wait(0.1f);
             Assert.Equal("Knife", Title);
@@ -186,7 +186,7 @@ namespace Game.Tests
             Next();
             Assert.False(Play.Shown("GameUI/Tutorail_Panel/Image"));
             Tap(Survivors[0].position);
-            Play.Run("send MainInventory/Slots - Inventory/0/Item runItem");
+            Play.Run("click MainInventory/Slots - Inventory/0/Item");
             foreach (var z in Object.FindObjectsOfType<Enemy>()) Shoot(z);
             Play.Wait(0.5f);
             Assert.Equal((0, 3), (GameUI.Instance.m_ZombieNum, GameUI.Instance.m_Survivor));
