@@ -11,7 +11,8 @@ namespace Host
             var login = Kit.Obj("DeviceLogin");
             Kit.Text(login, "Canvas/Panel/Text");
             login.Add<DeviceLogin>();
-            Kit.Loading();
+            // The login screen shows the loading canvas: Loading.Start writes its tip there, and the version check opens in it.
+            Kit.Obj("Canvas", Kit.Loading().gameObject).SetActive(true);
             Kit.SoundMgr();
             Kit.MainCamera();
         }
