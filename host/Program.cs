@@ -1,5 +1,5 @@
-// The program: registers the build's scenes and Resources assets, loads scene 0 and reads commands,
-// one a line, from standard input.
+// The program: registers the build's scenes and Resources assets, loads scene 0 (or the scene named
+// on the command line) and reads commands, one a line, from standard input.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -8,10 +8,10 @@ namespace Host
 {
     public static class Program
     {
-        public static void Main()
+        public static void Main(string[] args)
         {
             Engine.OnQuit = () => { Console.Out.Flush(); Environment.Exit(0); };
-            Start();
+            Start(true, args.Length > 0 ? args[0] : null);
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -21,12 +21,12 @@ namespace Host
             }
         }
 
-        /// <summary>The program's start: a fresh engine (unless reset is false) with the build's scenes, then scene 0.</summary>
-        public static void Start(bool reset = true)
+        /// <summary>The program's start: a fresh engine (unless reset is false) with the build's scenes, then scene 0 or that scene.</summary>
+        public static void Start(bool reset = true, string scene = null)
         {
             if (reset) Engine.Reset();
             Scenes.Register();
-            SceneManager.LoadScene(0);
+            if (scene == null) SceneManager.LoadScene(0); else SceneManager.LoadScene(scene);
             Engine.RunFrame(); Engine.RunFrame();
         }
     }

@@ -31,11 +31,12 @@ namespace Game.Tests
             [name + "_ID"] = id.ToString(), [name + "_Grade"] = grade.ToString(), [name + "_Slot"] = slot.ToString(), [name + "_Equip"] = equip.ToString(),
         };
 
-        /// <summary>This device's account with that data; the engine is fresh afterwards, with the account kept.</summary>
-        public static void Seed(Dictionary<string, string> userData, Dictionary<string, string> publisherData)
+        /// <summary>This device's account (or that username's, password secret99) with that data; the engine is fresh afterwards, with the account kept.</summary>
+        public static void Seed(Dictionary<string, string> userData, Dictionary<string, string> publisherData, string username = null)
         {
             Engine.Reset();
-            PlayFabClientAPI.LoginWithAndroidDeviceID(new LoginWithAndroidDeviceIDRequest { AndroidDeviceId = SystemInfo.deviceUniqueIdentifier, CreateAccount = true }, null, null);
+            if (username != null) PlayFabClientAPI.RegisterPlayFabUser(new RegisterPlayFabUserRequest { Username = username, Password = "secret99", Email = username + "@zombie.net" }, null, null);
+            else PlayFabClientAPI.LoginWithAndroidDeviceID(new LoginWithAndroidDeviceIDRequest { AndroidDeviceId = SystemInfo.deviceUniqueIdentifier, CreateAccount = true }, null, null);
             PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest { Data = userData }, null, null);
             PlayFabClientAPI.UpdateUserPublisherData(new UpdateUserDataRequest { Data = publisherData }, null, null);
             Engine.Run(0.1f);

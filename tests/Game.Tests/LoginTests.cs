@@ -61,7 +61,8 @@ namespace Game.Tests
             Play.Start(reset: false);
             Play.Wait(2);
             Assert.Equal("Scene_Login", Play.Scene);
-            Assert.True(Play.Shown("Loading/Canvas/Panel_VersionCheck") || Play.Find("Loading/Canvas/Panel_VersionCheck").activeSelf);
+            Assert.True(Play.Shown("Loading/Canvas/Panel_VersionCheck"));
+            Assert.Equal("A new version is out. Please update.", Play.Text("Loading/Canvas/Panel_VersionCheck/Text"));
             Play.Run("send Loading/Canvas/Panel_VersionCheck VersionUp");
             Assert.True(Play.Printed("open URL https://play.google.com/store/apps/details?id="));
             Assert.True(Engine.QuitRequested);
@@ -70,10 +71,8 @@ namespace Game.Tests
         [Fact]
         public void ConnectLogsInWithUsernameAndPasswordOrShowsWhyNot()
         {
-            Play.Start();
-            Play.Wait(1);
-            PlayFab.PlayFabClientAPI.RegisterPlayFabUser(new PlayFab.ClientModels.RegisterPlayFabUserRequest { Username = "survivor", Password = "secret99", Email = "s@zombie.net" }, null, null);
-            Play.Run("load Scene_Connect");
+            Backend.Seed(Backend.UserData(money: 777), Backend.Item("M4", 13, 0, 0, true), "survivor");
+            Play.Start(reset: false, scene: "Scene_Connect");
             foreach (var (id, pw, message) in new[] { ("survivor", "wrongpw1", "wrongPassword"), ("nobody", "secret99", "accountNotFound"), ("", "secret99", "invalidUsername"), ("survivor", "", "invalidPassword") })
             {
                 Play.Run($"type Connect/Panel_Enter/Panel_Input_ID/InputField_ID {id}\ntype Connect/Panel_Enter/Panel_Input_PW/InputField_PW {pw}\nsend Connect OnClickLogin\nwait 0.1");
@@ -86,14 +85,16 @@ namespace Game.Tests
             Assert.Equal("OnLoginResult - login succeeded", Play.Text("Connect/Text_Debug"));
             Play.Wait(1);
             Assert.Equal("Scene_Lobby", Play.Scene);
-            Assert.True(DataManager.Instance.m_UserDataLoaded && DataManager.Instance.m_PublisherDataLoaded);
+            Play.Run("send Photon_Lobby OnClickShop\nwait 1.1");
+            Assert.Equal("777", Play.Text("Shop/Panel/Panel_Info/Text"));
+            Assert.Empty(Engine.Errors);
         }
 
         [Fact]
         public void RegisterMakesTheAccountThenPlayFabLoginUsesIt()
         {
-            Play.Start();
-            Play.Run("load Scene_Connect\nsend PlayFab OnClickRigistWindow");
+            Play.Start(scene: "Scene_Connect");
+            Play.Run("send PlayFab OnClickRigistWindow");
             Assert.True(Play.Shown("PlayFab/RegistePanel"));
             Assert.False(Play.Shown("PlayFab/LoginPanel"));
             Play.Run("type PlayFab/RegistePanel/InputField_ID walker\ntype PlayFab/RegistePanel/InputField_PW abc\ntype PlayFab/RegistePanel/InputField_Email w@zombie.net\nsend PlayFab OnClickRigiste\nwait 0.1");
@@ -113,6 +114,7 @@ namespace Game.Tests
             Play.Run("type PlayFab/LoginPanel/InputField_PW abcdef1\nsend PlayFab OnClickLogin\nwait 0.5");
             Assert.True(Play.Printed("OnLoginResult - result.SessionTicket"));
             Assert.True(DataManager.Instance.m_UserDataLoaded && DataManager.Instance.m_PublisherDataLoaded);
+            Assert.Empty(Engine.Errors);
         }
     }
 }

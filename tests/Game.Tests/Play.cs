@@ -16,11 +16,11 @@ namespace Game.Tests
         /// <summary>Lines the program printed since the last Start.</summary>
         public static List<string> Log = new List<string>();
 
-        public static void Start(bool reset = true)
+        public static void Start(bool reset = true, string scene = null)
         {
             Log.Clear();
             Engine.Output = Log.Add;
-            Program.Start(reset);
+            Program.Start(reset, scene);
         }
         public static void Run(string commands)
         {
