@@ -64,7 +64,7 @@ namespace Host
         static readonly List<string> s_TipsChi = new List<string> { "躲避僵尸，活下去。", "建墙挡住僵尸。" };
         static readonly List<string> s_TipsJap = new List<string> { "ゾンビを避けて生き残れ。", "壁を建ててゾンビを防げ。" };
 
-        /// <summary>The "Loading" object: its canvas with the progress text, a tip and the version check.</summary>
+        /// <summary>The "Loading" object: its canvas with the progress text, a tip and the version check with its button.</summary>
         public static Loading Loading()
         {
             var go = Obj("Loading");
@@ -72,8 +72,8 @@ namespace Host
             Text(go, "Canvas/Text_Tip");
             Button(go, "Canvas/Button_Start");
             var panel = Obj("Canvas/Panel_VersionCheck", go);
-            panel.Add<DalrovelVersion>();
             Text(panel, "Text", "A new version is out. Please update.");
+            Button(panel, "Button_Update").onClick.AddPersistentListener(panel.Add<DalrovelVersion>(), "VersionUp");
             panel.Off();
             Obj("Canvas", go).Off();
             return go.Add<Loading>(l =>

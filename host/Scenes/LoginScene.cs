@@ -13,11 +13,12 @@ namespace Host
             login.Add<DeviceLogin>();
             // The login screen shows the loading canvas: Loading.Start writes its tip there, and the version check opens in it.
             Kit.Obj("Canvas", Kit.Loading().gameObject).SetActive(true);
+            Kit.EventSystem();
             Kit.SoundMgr();
             Kit.MainCamera();
         }
 
-        // Connect (username and password), PlayFabLogin and PlayFabRegisterUser.
+        // Connect (username and password), PlayFabLogin with its start button and PlayFabRegisterUser.
         public static void BuildConnect()
         {
             var connect = Kit.Obj("Connect");
@@ -52,7 +53,11 @@ namespace Host
             });
             registePanel.Off();
 
-            Kit.Loading();
+            // PlayFabLogin's start button, wired to open the lobby once logged in.
+            var start = Kit.Button(playFab, "Button_Start");
+            start.onClick.AddPersistentListener(Kit.Loading(), "LoadScene", 1);
+            playFab.GetComponent<PlayFabLogin>().startButton = start.gameObject;
+            Kit.EventSystem();
             Kit.SoundMgr();
             Kit.MainCamera();
         }

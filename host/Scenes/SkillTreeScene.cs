@@ -1,6 +1,7 @@
 // Build scene 4, the skill tree: the loader (LoadScenes, tagged TAG_LOADER) and AssetBundleLoad, which
 // load the skill tree's bundle scene additively; and that bundle scene, outside the build: the
-// "Canvas" with the skill window and SkillTreeMgr with one Skill a skill key that DataManager saves.
+// "Canvas" with the skill window and SkillTreeMgr with one Skill a skill key that DataManager saves,
+// and one each for the skills that the stages read and the lessons grant.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -87,6 +88,11 @@ namespace Host
                     Add(g.key + i, g.kor + " " + i, g.eng + " " + i, string.Format(g.text, g.val * i), 1000 << (i - 1), i, g.val * i, i > 1 ? g.key + (i - 1) : "");
             Add("RankUp", "승격 스킬", "Rank Up", "A stage's grade goes up one step.", 8000, 4, 1, "Money3", "AddMoney3");
             Add("Star2", "스타", "Star", "Range, power and ammo +50, stun +20%.", 10000, 4, 1, "Life3", "Rifle3");
+            // Read by the stages and granted by the lessons; DataManager does not save them.
+            Add("Fence1", "벽 건설", "Build Walls", "Survivors build walls from material.", 2000, 1, 1);
+            Add("Turret1", "터렛 건설", "Build Turrets", "Survivors build turrets.", 3000, 2, 1);
+            Add("Hide", "숨기", "Hide", "Hide in a fallen melty zombie's spot.", 2000, 1, 1);
+            Add("Assassin", "암살", "Assassin", "Knife a zombie from behind.", 2000, 1, 1);
             mgr.Add<SkillTreeMgr>();
         }
     }

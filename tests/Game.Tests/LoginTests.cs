@@ -63,7 +63,7 @@ namespace Game.Tests
             Assert.Equal("Scene_Login", Play.Scene);
             Assert.True(Play.Shown("Loading/Canvas/Panel_VersionCheck"));
             Assert.Equal("A new version is out. Please update.", Play.Text("Loading/Canvas/Panel_VersionCheck/Text"));
-            Play.Run("send Loading/Canvas/Panel_VersionCheck VersionUp");
+            Play.Run("click Loading/Canvas/Panel_VersionCheck/Button_Update");
             Assert.True(Play.Printed("open URL https://play.google.com/store/apps/details?id="));
             Assert.True(Engine.QuitRequested);
         }
@@ -114,6 +114,8 @@ namespace Game.Tests
             Play.Run("type PlayFab/LoginPanel/InputField_PW abcdef1\nsend PlayFab OnClickLogin\nwait 0.5");
             Assert.True(Play.Printed("OnLoginResult - result.SessionTicket"));
             Assert.True(DataManager.Instance.m_UserDataLoaded && DataManager.Instance.m_PublisherDataLoaded);
+            Play.Run("click PlayFab/Button_Start\nwait 1");
+            Assert.Equal("Scene_Lobby", Play.Scene);
             Assert.Empty(Engine.Errors);
         }
     }

@@ -33,21 +33,32 @@ namespace Game.Tests
         public static string Scene => SceneManager.GetActiveScene().name;
         public static bool Printed(string line) => Log.Any(l => l.Contains(line));
 
-        /// <summary>A returning player with the starter items equipped logs in to the lobby, learns these
-        /// skills this session and opens the stage as the map select's Play would.</summary>
+        /// <summary>A returning player with the starter items equipped logs in to the lobby and opens the
+        /// stage as the map select's Play would; with skills, it learns them in the skill tree first and
+        /// goes on through the map select.</summary>
         public static void EnterStage(int chapter, int stage, int seed = 0, params string[] skills)
         {
             var items = new[] { Backend.Item("M4", 13, 0, 0, true), Backend.Item("Mp5", 11, 0, 3, true), Backend.Item("Knife", 21, 0, 5, true) }
                 .SelectMany(d => d).ToDictionary(p => p.Key, p => p.Value);
-            Backend.Seed(Backend.UserData(chapter: chapter, stage: stage), items);
+            Backend.Seed(Backend.UserData(money: 3000 * skills.Length, chapter: chapter, stage: stage), items);
             Start(reset: false);
             Wait(1);
             Assert.Equal("Scene_Lobby", Scene);
-            foreach (var skill in skills) PlayerStats.Instance.SetSkillData(skill, 1);
-            PlayerStats.Instance.m_CurStageInfo.m_ChpaterID = chapter;
-            PlayerStats.Instance.m_CurStageInfo.m_StageID = stage;
             if (seed != 0) UnityEngine.Random.InitState(seed);
-            Run($"load Stage{chapter}_{stage}\nwait 0.5");
+            if (skills.Length == 0)
+            {
+                PlayerStats.Instance.m_CurStageInfo.m_ChpaterID = chapter;
+                PlayerStats.Instance.m_CurStageInfo.m_StageID = stage;
+                Run($"load Stage{chapter}_{stage}\nwait 0.5");
+                return;
+            }
+            Run("load 4\nwait 1");
+            foreach (var skill in skills)
+                Run($"send SkillTreeMgr OnClickSkill {skill}\nsend SkillTreeMgr OnClickLearnSkill\nsend SkillTreeMgr OnClickYes");
+            Assert.All(skills, skill => Assert.True(PlayerStats.Instance.GetSkillActive(skill)));
+            Run("send SkillTreeMgr OnClickSceneMove 2\nwait 1" + string.Concat(Enumerable.Repeat("\nsend Panel_Stage OnClickChapter 1", chapter - 1))
+                + $"\nsend Panel_Stage OnClickStage {stage}\nsend Panel_Stage OnClickPlay\nwait 1");
+            Assert.Equal($"Stage{chapter}_{stage}", Scene);
         }
     }
 }

@@ -1,5 +1,5 @@
 // The skill tree (scene 4): its bundle loader, viewing, learning and leaving; a skill that cannot be
-// bought; and a learned skill through the save and a later login.
+// bought; a learned skill through the save and a later login; and a skill a lesson grants.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -141,6 +141,22 @@ namespace Game.Tests
             Assert.Equal(("0", UnityEngine.Color.white), (Play.Text(Gold), Icon("Star2")));
             Play.Run("send SkillTreeMgr OnClickSkill Star2");
             Assert.False(Play.Shown(Panel + "/Button_Learn"));
+        }
+
+        [Fact]
+        public void AfterStage3_3sLessonGrantsAssassinTheTreeMarksEveryLearnedSkillAndSellsNoneAgain()
+        {
+            Play.EnterStage(3, 3, 0, "Life1", "Hide");
+            Play.Run("click GameUI/Tutorail_Panel/Image/Next_Button\nwait 5.1");
+            Assert.True(PlayerStats.Instance.GetSkillActive("Assassin"));
+            Play.Run("load 4\nwait 1");
+            Assert.Empty(Engine.Errors);
+            Assert.All(new[] { "Life1", "Hide", "Assassin" }, key => Assert.Equal(UnityEngine.Color.white, Icon(key)));
+            int money = PlayerStats.Instance.Money;
+            Play.Run("send SkillTreeMgr OnClickSkill Life1");
+            Assert.False(Play.Shown(Panel + "/Button_Learn"));
+            Play.Run("send SkillTreeMgr OnClickYes");
+            Assert.Equal(money, PlayerStats.Instance.Money);
         }
     }
 }
