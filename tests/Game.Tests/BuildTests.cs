@@ -7,8 +7,8 @@ namespace Game.Tests
 {
     public class BuildTests
     {
-        // A returning player with the starter items equipped and these skills learned this
-        // session, in the stage that the map select's Play would load.
+        // A returning player with the starter items equipped learns these skills in the skill tree,
+        // then plays the stage from the map select.
         static void Enter(int chapter = 1, int stage = 2, params string[] skills) => Play.EnterStage(chapter, stage, 0, skills);
 
         static PlayerController Player => GameObject.FindGameObjectWithTag("TAG_PLAYER").GetComponent<PlayerController>();

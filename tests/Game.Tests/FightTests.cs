@@ -11,8 +11,8 @@ namespace Game.Tests
 {
     public class FightTests
     {
-        // A returning player with the starter items equipped (and any skills learned this session),
-        // in the stage that the map select's Play would load.
+        // A returning player with the starter items equipped (and any skills learned in the skill
+        // tree), in the stage that the map select's Play loads.
         static void Enter(int seed = 0, params string[] skills) => Play.EnterStage(1, 2, seed, skills);
 
         static PlayerController Player => GameObject.FindGameObjectWithTag("TAG_PLAYER").GetComponent<PlayerController>();
