@@ -370,7 +370,7 @@ public class DataManager : MonoBehaviour {
 			}
 			else
 			{
-				playerInfo.GameVersion = float.Parse (result.Data["DalrovelVersion"].Value);
+				playerInfo.GameVersion = float.Parse (result.Data["DalrovelVersion"].Value, System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			if(result.Data.ContainsKey("ShareMonth") == false)
@@ -394,8 +394,8 @@ public class DataManager : MonoBehaviour {
 				playerInfo.ShareDay = now.Day;
 				playerInfo.ShareHour = now.Hour;
 				playerInfo.ShareMinute = now.Minute;
-				playerInfo.ShareFaceBook = 1;
-				playerInfo.ShareTwitter = 1;
+				playerInfo.ShareFaceBook = 0;
+				playerInfo.ShareTwitter = 0;
 
 				PlayFabClientAPI.UpdateUserData(request, UserDataSaved, OnPlayFabError);
 			}else
@@ -421,7 +421,7 @@ public class DataManager : MonoBehaviour {
 				};
 				
 				float value = DalrovelVersion.m_NewVersion;
-				request.Data.Add("DalrovelVersion", value.ToString());
+				request.Data.Add("DalrovelVersion", value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				
 				playerInfo.GameVersion = value;
 
@@ -485,7 +485,7 @@ public class DataManager : MonoBehaviour {
 		};
 		
 		//Add
-		request.Data.Add("DalrovelVersion", DalrovelVersion.m_NewVersion.ToString());
+		request.Data.Add("DalrovelVersion", DalrovelVersion.m_NewVersion.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		request.Data.Add("ClearChapterID", "1");
 		request.Data.Add("ClearStageID", "1");
 		request.Data.Add("GameMoney", "0");

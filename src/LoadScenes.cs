@@ -20,6 +20,8 @@ public class LoadScenes : MonoBehaviour
     public List<string> m_TipEng = new List<string>();
     public List<string> m_TipChi = new List<string>();
     public List<string> m_TipJap = new List<string>();
+    // The tip list of the language that RunLoadScene chose.
+    private List<string> m_CurTip;
 
     private Transform m_Canvas;
     private Text m_Text;
@@ -30,7 +32,7 @@ public class LoadScenes : MonoBehaviour
         m_Canvas = transform.FindChild("Canvas");
         m_Text = m_Canvas.FindChild("Text").GetComponent<Text>();
         m_TextTip = m_Canvas.FindChild("Text_Tip").GetComponent<Text>();
-        
+        m_CurTip = m_Tip;
     }
 
     public void RunLoadScene(string assetBundle,string sceneName,bool isAdditive)
@@ -46,16 +48,19 @@ public class LoadScenes : MonoBehaviour
         }
         else if(GameDefine.SysLanguage == SystemLanguage.Japanese)
         {
+            m_CurTip = m_TipJap;
             m_TextTip.text = m_TipJap[iValue];
             m_TextTip.font = Font.CreateDynamicFontFromOSFont("ZOMBIFIED", 26);
         }
         else if (GameDefine.SysLanguage == SystemLanguage.Chinese)
         {
+            m_CurTip = m_TipChi;
             m_TextTip.text = m_TipChi[iValue];
             m_TextTip.font = Font.CreateDynamicFontFromOSFont("ZOMBIFIED", 26);
         }
         else
         {
+            m_CurTip = m_TipEng;
             m_TextTip.text = m_TipEng[iValue];
             m_TextTip.font = Font.CreateDynamicFontFromOSFont("OptimusPrincepsSemiBold", 26);
         }
@@ -100,9 +105,9 @@ public class LoadScenes : MonoBehaviour
             //5초씩 끊어서 텍스트가 나오도록
             if (m_Time > 5.0f)
             {
-                // Rotation always picks from m_Tip, whatever language RunLoadScene chose.
+                // Rotation picks from the language's list that RunLoadScene chose.
                 int iValue = Random.Range(0, m_Tip.Count);
-                m_TextTip.text = m_Tip[iValue];
+                m_TextTip.text = m_CurTip[iValue];
                 m_Time = 0.0f;
             }
 
@@ -130,7 +135,7 @@ public class LoadScenes : MonoBehaviour
             if (m_Time > 5.0f)
             {
                 int iValue = Random.Range(0, m_Tip.Count);
-                m_TextTip.text = m_Tip[iValue];
+                m_TextTip.text = m_CurTip[iValue];
                 m_Time = 0.0f;
             }
 

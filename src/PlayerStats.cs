@@ -263,7 +263,7 @@ public class PlayerStats : MonoBehaviour
 		{
 			nextChpaterID += 1;
 
-			if(4 == nextChpaterID)
+			if(5 == nextChpaterID)
 			{
 				// 게임 엔딩
 				return false;
@@ -283,6 +283,10 @@ public class PlayerStats : MonoBehaviour
 					data.Add("ClearChapterID", stageInfo1.m_ChpaterID + "");
 					data.Add("ClearStageID", stageInfo1.m_StageID + "");
 					DataManager.Instance.SaveUserData(data);
+					return true;
+				}
+				else if(stageInfo1.m_IsClear)
+				{
 					return true;
 				}
 			}

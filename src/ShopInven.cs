@@ -204,6 +204,8 @@ public class ShopInven : MonoBehaviour
 
                 m_Shop.Message(text);
             }
+            // EquipItem has already set the flag; a refused item stays unequipped.
+            item.m_Equip = false;
             return;
         }
        

@@ -104,7 +104,7 @@ public class SkillTreeMgr : MonoBehaviour
 
 	public void OnClickSkill( string skillName )
 	{
-		if( !string.IsNullOrEmpty( skillName ) )
+		if( !string.IsNullOrEmpty( skillName ) && m_Root != null )
 		{
 			Visible( true );
 
@@ -285,14 +285,18 @@ public class SkillTreeMgr : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Despite the name this sets the confirm panel's visibility and localises its prompt; m_Root
-	/// is used without a null check after the first guard.
+	/// Despite the name this sets the confirm panel's visibility and localises its prompt; before
+	/// Init has set m_Root it does nothing.
 	/// </summary>
 	public void OnClickNo( bool visible )
 	{
 		if( m_Root != null )
 		{
 			m_Root.FindChild( "Panel_qa" ).gameObject.SetActive( visible );
+		}
+		else
+		{
+			return;
 		}
 
 		if( GameDefine.SysLanguage == SystemLanguage.Korean )
@@ -362,7 +366,7 @@ public class SkillTreeMgr : MonoBehaviour
 			return skill.m_Active;
 		}
 
-		Debug.Log( "OnClickLearnSkill - can not find key:" + m_CurSkill.m_Condition );
+		Debug.Log( "OnClickLearnSkill - can not find key:" + condition );
 		return false;
 	}
 

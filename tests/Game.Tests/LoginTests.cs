@@ -43,6 +43,19 @@ namespace Game.Tests
             Assert.Equal(50, stats.GetSkillValue("Life1"));
             Assert.False(stats.GetSkillActive("Life2"));
             Assert.Equal(11, stats.m_InvenList.Single().m_ItemID);
+
+            // A device whose decimal separator is a comma reads the saved version as this one.
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Backend.Seed(user, Backend.Item("Mp5", 11, 0, 3, true));
+                Play.Start(reset: false);
+                Play.Wait(1);
+                Assert.Equal("Scene_Lobby", Play.Scene);
+                Assert.Equal(1234, PlayerStats.Instance.Money);
+            }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         }
 
         [Fact]

@@ -91,6 +91,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ClearingTheLastStageOfChapter3UnlocksChapter4()
+        {
+            Play.EnterStage(3, 6);
+            var player = GameObject.FindGameObjectWithTag("TAG_PLAYER").transform.position;
+            Play.Run(System.FormattableString.Invariant($"tap {player.x} {player.z}"));
+            Object.FindObjectOfType<ResultBrige>().Finish();
+            Play.Run("wait 2.2\nclick GameUI/ResultPanel/Button_Exit\nwait 1\nsend Panel_Stage OnClickChapter 1");
+            Assert.Equal("Chapter 4", Play.Text(Title));
+            Assert.Equal("Stage 4-1,Stage 4-2 L", string.Join(",", Slots().Split(',').Take(2)));
+            Assert.Equal(("4", "1"), (Backend.Saved()["ClearChapterID"], Backend.Saved()["ClearStageID"]));
+        }
+
+        [Fact]
         public void SkillShopAndLobbyLoadTheirScenes()
         {
             Open(1, 1);

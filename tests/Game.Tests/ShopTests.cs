@@ -139,6 +139,13 @@ namespace Game.Tests
             Play.Run($"click Shop/Panel_Message/Image_Window/Button_OK\nclick {Inven}Knife/Button_Equip\nclick {Inven}Pistol/Button_Equip\nwait 0.1");
             Assert.Equal("Equipped item", Play.Text(Inven + "Pistol/Button_Equip/Text"));
             Assert.Equal(("True", "False"), (Publisher("Pistol_Equip"), Publisher("Knife_Equip")));
+
+            // A save with a fourth item equipped: the shop equips three, and the fourth is refused again.
+            Open(0, With(("Pistol", 10, 0, 1, true)));
+            Play.Run($"click Shop/Panel/Panel_Tab/Button_Inven\nclick {Inven}Pistol/Button_Equip\nwait 0.1");
+            Assert.True(Play.Shown("Shop/Panel_Message"));
+            Assert.Equal("Mounting is possible up to three", Play.Text(Msg));
+            Assert.Equal("Use", Play.Text(Inven + "Pistol/Button_Equip/Text"));
         }
 
         [Fact]

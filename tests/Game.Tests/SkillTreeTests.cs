@@ -45,6 +45,9 @@ namespace Game.Tests
             Assert.True(Skill("Life1").m_Active);
             Assert.Equal((UnityEngine.Color.white, UnityEngine.Color.gray), (Icon("Life1"), Icon("Life2")));
             Assert.Equal(new Vector2(6, 6), Play.Find("SkillTreeMgr/Skills/Life1").GetComponent<Outline>().effectDistance);
+            // The tip that follows after five seconds is in the same language.
+            Play.Wait(5);
+            Assert.Contains(Play.Text("Loader/Canvas/Text_Tip"), Play.Find("Loader").GetComponent<LoadScenes>().m_TipEng);
         }
 
         [Fact]
