@@ -16,6 +16,7 @@ public class Continue : MonoBehaviour
     private GameObject m_Inven;
     private Animator m_Ani;
     private GameManager m_GameMgr;
+    private Color m_PriceColor;
 
     /// <summary>
     /// The price is static and starts at 0. It rises 1000 after each paid continue: 0, 1000, 2000.
@@ -28,6 +29,7 @@ public class Continue : MonoBehaviour
         {
             m_bRisenSkill = true;
         }
+        m_PriceColor = transform.FindChild("Panel/Panel_Money/money").GetComponent<Text>().color;
     }
 
     void Start()
@@ -54,13 +56,19 @@ public class Continue : MonoBehaviour
         {
             (panel_money.GetComponentInChildren<Image>()).sprite = m_GoldIcon;
             txt_money.text = m_Money.ToString() + "  Gold";
-            // With too little gold, the price turns red and Yes is disabled.
+            // With too little gold, the price turns red and Yes is disabled; with enough, both are
+            // restored.
             if (PlayerStats.Instance.Money < m_Money)
             {
                 txt_money.color = Color.red;
 
                 Button btn_yes = panel.FindChild("Button_Yes").GetComponent<Button>();
                 btn_yes.interactable = false;
+            }
+            else
+            {
+                txt_money.color = m_PriceColor;
+                panel.FindChild("Button_Yes").GetComponent<Button>().interactable = true;
             }
         }
         else 

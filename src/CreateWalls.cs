@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Drags a wall between two marker objects by touch. Touching down places the start marker and
-/// spawns a wall, moving stretches the wall, and any other touch phase fixes the end.
+/// spawns a wall, moving stretches the wall, a finger held still keeps the drag, and lifting it
+/// (or a cancelled touch) fixes the end.
 /// </summary>
 public class CreateWalls : MonoBehaviour
 {
@@ -34,7 +35,7 @@ public class CreateWalls : MonoBehaviour
             if (m_IsCreateing)
                 Adjust();
         }
-        else
+        else if (Input.GetTouch(0).phase != TouchPhase.Stationary)
             SetEnd();
     }
 

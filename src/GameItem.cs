@@ -80,6 +80,8 @@ public class GameItem : MonoBehaviour
     private void OnTriggerEnter(Collider coll)
     {
         Collider collider = coll.GetComponent<Collider>();
+        // Taken once: in the two seconds before it goes, another touch gives nothing again.
+        if (isTopOpen) return;
 		if (collider.CompareTag("TAG_PLAYER") || collider.CompareTag("TAG_HIDEZOMBIE") || collider.CompareTag("TAG_PEOPLE"))
         {
 

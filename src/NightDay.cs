@@ -37,10 +37,11 @@ public class NightDay : MonoBehaviour {
 		{
 			yield return coroutingWait;
 
-			// Stop only adds one extra frame of waiting. The clock then keeps advancing.
+			// While stopped, the clock waits and does not advance.
 			if(m_IsStop)
 			{
 				yield return null;
+				continue;
 			}
 
 			// m_Delay scales real seconds into game hours. For example, with m_Delay 0.1, 60

@@ -28,6 +28,7 @@ public class ResultUI : MonoBehaviour
 
     Text m_MoneyText;
     Text m_ExpText;
+    bool m_Shared;
     // Use this for initialization
     void Start()
     {
@@ -57,9 +58,14 @@ public class ResultUI : MonoBehaviour
 
     public void OnClickImpressing()
     {
-        // Coins are added and saved before sharing, whether permission is granted or not.
-        PlayerStats.Instance.Money += 1000;
-        DataManager.Instance.SaveUserData("GameMoney", PlayerStats.Instance.Money.ToString());
+        // Coins are added and saved before sharing, whether permission is granted or not, on the
+        // first press of this result only.
+        if (!m_Shared)
+        {
+            m_Shared = true;
+            PlayerStats.Instance.Money += 1000;
+            DataManager.Instance.SaveUserData("GameMoney", PlayerStats.Instance.Money.ToString());
+        }
 
         if (StuckPixel.SPAndroidShare.CheckPermissions())
         {
@@ -158,6 +164,7 @@ public class ResultUI : MonoBehaviour
             money /= 5;
             exp /= 5;
         }
+        m_ExpText.text = exp.ToString();
 
         // SS needs S with no kills from chapter 3, stage 1 onward; the whole total including
         // collected coins is doubled.

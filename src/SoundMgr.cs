@@ -72,7 +72,7 @@ public class SoundMgr : MonoBehaviour
 	public void Alram()
 	{
 		m_Audio.volume = 1.0f;
-		m_Audio.PlayOneShot(m_ZombieAppear);
+		m_Audio.PlayOneShot(m_Alram);
 	}
 
 	public void Tick()
@@ -139,7 +139,7 @@ public class SoundMgr : MonoBehaviour
 	public void SafeZoneIn()
 	{
 		m_Audio.volume = 1.0f;
-		m_Audio.PlayOneShot(m_InventoryOpen);
+		m_Audio.PlayOneShot(m_SafeZoneIn);
 	}
 
 	public void Bomb()

@@ -76,10 +76,11 @@ public class Timer : MonoBehaviour
 	{
 		m_PlayeTime += time;
 
-		string strSec = time.ToString( System.Globalization.CultureInfo.InvariantCulture );
+		// Always a '.' and at least two decimals, not rounded up into them: 3.5 reads "3.50" and 12
+		// reads "12.00".
+		string strSec = time.ToString( "0.00#####", System.Globalization.CultureInfo.InvariantCulture );
 		int start =	strSec.IndexOf( "." );
 		string strCover = string.Empty;
-		// Without a '.' IndexOf returns -1, so the first two characters are read as the fraction.
 		if( start + 2 < strSec.Length )
 		{
 			strCover = strSec.Substring ( start + 1, 2 );

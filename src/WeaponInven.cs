@@ -19,7 +19,7 @@ public class WeaponInven : MonoBehaviour {
         {
             string path      = i + "/Item/SlotCover";
             Transform tr     = m_SlotRoot.FindChild(path);
-            ItemOnObject obj = m_SlotRoot.GetComponent<ItemOnObject>();
+            ItemOnObject obj = tr.parent.GetComponent<ItemOnObject>();
             if (m_ListItem.Contains(obj.name))
             {
                 tr.gameObject.SetActive(true);

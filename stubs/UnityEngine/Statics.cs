@@ -75,7 +75,7 @@ namespace UnityEngine
         public static string deviceModel => "stand-in device";
     }
 
-    public enum TouchPhase { Began, Moved }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
         public Vector2 position;

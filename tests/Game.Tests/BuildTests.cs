@@ -255,6 +255,8 @@ namespace Game.Tests
             Play.Run("click GameUI/ResultPanel/Button_Share");
             Assert.True(Play.Printed("[share] screenshot"));
             Assert.Equal("1140", Backend.Saved()["GameMoney"]);
+            Play.Run("click GameUI/ResultPanel/Button_Share");
+            Assert.Equal("1140", Backend.Saved()["GameMoney"]);
             Play.Run("click GameUI/ResultPanel/Button_Exit\nwait 1");
             Assert.Equal("Scene_MapSelect", Play.Scene);
             Assert.Empty(Engine.Errors);
@@ -264,7 +266,7 @@ namespace Game.Tests
         public void EachAlertPastTheMaximumDropsAGradeAndDividesTheReward()
         {
             Finish(1, 2, alerts: 4);
-            Assert.Equal(("B", "46"), (Result("Reward/Reward_Panel/Grade/Text"), Result("Reward/Reward_Panel/Reward_Item/Money/Num")));
+            Assert.Equal(("B", "46", "16"), (Result("Reward/Reward_Panel/Grade/Text"), Result("Reward/Reward_Panel/Reward_Item/Money/Num"), Result("Reward/Reward_Panel/Reward_Item/Exp/Num")));
             Finish(1, 2, alerts: 9);
             Assert.Equal(("D", "28"), (Result("Reward/Reward_Panel/Grade/Text"), Result("Reward/Reward_Panel/Reward_Item/Money/Num")));
             Assert.Equal("28", Backend.Saved()["GameMoney"]);

@@ -211,7 +211,12 @@ namespace Game.Tests
             Select(player);
             Walk(() => tool.transform.position, () => Hud("Craft") != "0" || Hud("Electronics") != "0");
             Assert.Contains(Shown(tool), t => t == "Craft" || t == "Electronics");
-            Play.Wait(2.1f);
+            // Taken once: a survivor stepping on it before it goes gets nothing more.
+            string got = Hud("Craft") + Hud("Electronics");
+            Survivor.GetComponent<NavMeshAgent>().Warp(tool.transform.position);
+            Play.Wait(0.5f);
+            Assert.Equal(got, Hud("Craft") + Hud("Electronics"));
+            Play.Wait(1.6f);
             Assert.True(tool == null);
 
             // A survivor takes the next item that comes: ammo goes into its own guns.

@@ -49,6 +49,9 @@ namespace Game.Tests
             Assert.Equal("0:59", Play.Text("GameUI/TimePanel/Text_Time"));
             Play.Wait(2);
             Assert.Equal("0:57", Play.Text("GameUI/TimePanel/Text_Time"));
+            // A clock time: hours and the hundredths scaled to 0..59.
+            Play.Run("send GameUI/TimePanel SetTime 3.5");
+            Assert.Equal("3:29", Play.Text("GameUI/TimePanel/Text_Time"));
         }
 
         [Fact]
