@@ -60,7 +60,7 @@ public class Bombs : Build
         {
             yield return coroutingWait;
 
-            m_Time += Time.deltaTime;
+            m_Time += 0.05f;
 
             if (m_Time >= 7f)
             {

@@ -60,6 +60,8 @@ public class GameManager : MonoBehaviour
 
 		if(m_FlagPlay)
 		{
+			if(m_CtrlMgr.m_CurPlayer)
+				m_CtrlMgr.m_CurPlayer.m_Audio.Play();
 			Time.timeScale = 1f;
 			m_Exit.gameObject.SetActive(false);
 		}

@@ -66,6 +66,8 @@ public class Notice : MonoBehaviour
         this.transform.gameObject.SetActive(visible);
         this.m_Ani.SetBool("IsNotice", visible);
         this.m_Text.text = text;
+        // Untimed: a countdown left from a timed notice does not hide it.
+        this.m_EndTime = 0.0f;
     }
     /// <summary>
     /// A fontSize of 0 means the default of 48; endTime of 0 or less leaves the notice up until

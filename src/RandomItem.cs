@@ -133,7 +133,10 @@ public class RandomItem : MonoBehaviour
 				}
 
                 GameUI.Instance.SetMaterial(_item.itemName, _item.itemValue + extraItemCount );
-                m_Inven.updateItemList();
+                if (m_Inven)
+                {
+                    m_Inven.updateItemList();
+                }
             }
             else if (_itemType == ItemType.UFPS_Health)
             {
@@ -203,7 +206,10 @@ public class RandomItem : MonoBehaviour
             if (_itemType == ItemType.UFPS_Fence_Material)
             {
                 GameUI.Instance.SetMaterial( _item.itemName, _item.itemValue );
-                m_Inven.updateItemList();
+                if (m_Inven)
+                {
+                    m_Inven.updateItemList();
+                }
             }
 
             //무기

@@ -82,6 +82,8 @@ public class ResultBrige : MonoBehaviour
 
     public void Finish()
     {
+        // Finishes once; a later entry or bomb opens no second result.
+        if (m_IsFinish) return;
         m_IsFinish = true;
         Notice noticeUI = GameUI.Instance.m_NoticeUI;
         noticeUI.NoticePlayTime("Mission Complete", 3.0f, 0);
