@@ -171,14 +171,14 @@ public class ObjectPoolMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// After the delay the object is only returned when the pool still exists and is not empty, so
-    /// a release into a drained pool is dropped.
+    /// After the delay the object is returned when the pool still exists, even when every pooled
+    /// object is out.
     /// </summary>
     IEnumerator Release(GameObject gameObject, float time, string name)
     {
         yield return new WaitForSeconds(time);
         Stack<GameObject> objects = (Stack<GameObject>)m_ObjectPools[name];
-        if (objects != null && objects.Count > 0)
+        if (objects != null)
         {
             gameObject.SetActive(false);
             objects.Push(gameObject);

@@ -74,6 +74,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBloodOfABigZombieShotDownGoesBackToThePool()
+        {
+            Enemy tyrant = null;
+            for (int seed = 1; tyrant == null; seed++)
+            {
+                Play.EnterStage(3, 1, seed);
+                tyrant = Zombies.FirstOrDefault(z => z.m_AIState.m_Type == AIData.eType.TYRANT_ZOMBIE && !z.m_Crawl);
+            }
+            Select(Player);
+            Press(1);
+            // More hits than the pool holds come within the five seconds a decal lies.
+            Walk(() => tyrant.transform.position, () => Down(tyrant));
+            var blood = Play.Find("ObjectPoolMgr").transform.Cast<Transform>().Select(t => t.gameObject).Where(b => b.name.StartsWith("Blood")).ToArray();
+            Assert.True(blood.Count(b => b.activeSelf && b.name.StartsWith("Blood7_4")) > 30);
+            Play.Wait(5.1f);
+            Assert.DoesNotContain(blood, b => b.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void WhatAKilledZombieDropsLiesWhereItFellUntilItsTime()
         {
             GameObject drop = null;
