@@ -65,8 +65,7 @@ public class NPC : AIAction
                     int power = coll.collider.GetComponentInParent<AIData>().m_Power;
                     m_AIState.m_HP -= power;
 
-                    // The melee path lowers m_HP directly, while the projectile path relies on the
-                    // HP bar's m_CurHp.
+                    // Both paths lower m_HP, which decides the death; the bar is the controller's.
                     m_HpBar.SetFillAmout(-power, false);
 
                     ContactPoint[] contacts = coll.contacts;
@@ -91,6 +90,7 @@ public class NPC : AIAction
                 GameUI.Instance.Notice("Survivor: We are under attack!", 32);
 
                 int power = (int)attack.m_Power;
+                m_AIState.m_HP -= power;
                 m_HpBar.SetFillAmout(-power);
 
                 // The projectile is destroyed on the first survivor hit, so it damages only once.
@@ -99,10 +99,11 @@ public class NPC : AIAction
                 ContactPoint[] contacts = coll.contacts;
                 m_Effect.Effect(contacts[0].point, this.transform);
 
-                if (m_HpBar.m_CurHp <= 0)
+                if (m_AIState.m_HP <= 0)
                 {
                     GameUI.Instance.SetSuvivorNum(-1);
                     CheckState((int)AIData.eAniState.DIE, Vector3.zero);
+                    m_GameMgr.m_ListTr.Remove(this.transform);
                 }
             }
 

@@ -302,6 +302,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASurvivorAMeltyZombieSpitsToDeathLeavesTheTeamOnce()
+        {
+            Enemy melty = null;
+            for (int seed = 1; melty == null; seed++)
+            {
+                Enter(seed);
+                melty = Zombies.FirstOrDefault(z => z.m_AIState.m_Type == AIData.eType.MELTY_ZOMBIE && !z.m_Crawl);
+            }
+            var survivor = Survivor.GetComponent<NPC>();
+            Select(survivor);
+            Close(melty, 5, () => survivor.m_AIState.m_HP <= 0 || Hp(survivor) <= 0);
+            Assert.Equal(300 - 5 * 60, survivor.m_AIState.m_HP);
+            Assert.False(Game.m_ListTr.Contains(survivor.transform));
+            Assert.Equal("2", Hud("Survivor"));
+            Assert.False(Play.Shown("GameUI/Continue_Panel"));
+            Play.Wait(5.1f);
+            Assert.True(survivor == null);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void SurvivorsHitByAZombieLoseHpAndDieAndWithNoneLeftNoSurvivorsShows()
         {
             Enter();
