@@ -384,14 +384,19 @@ public class AIAction : MonoBehaviour
 				
 				// State is checked again after the 0.5 s wait, because the triggers may have moved
 				// the agent on to another state in the meantime. The DOWN and STANDUP checks can
-				// never fail once the state is FIND.
-				if(m_AIState.m_AniState == AIData.eAniState.FIND && m_AIState.m_AniState != AIData.eAniState.DOWN && m_AIState.m_AniState != AIData.eAniState.STANDUP)
+				// never fail once the state is FIND. A destroyed target is skipped, as in TRACE.
+				if(m_AIState.m_AniState == AIData.eAniState.FIND && m_AIState.m_Target && m_AIState.m_AniState != AIData.eAniState.DOWN && m_AIState.m_AniState != AIData.eAniState.STANDUP)
 				{
 					CheckState((int)AIData.eAniState.FINDRUN, m_AIState.m_Target.position);
 				}
 			}
 			else if(m_AIState.m_AniState == AIData.eAniState.FINDRUN)
 			{
+				if(m_AIState.m_Target == null)
+				{
+					continue;
+				}
+
 				float distance = Vector3.Distance(m_AIState.m_Target.position, this.transform.position);
 				
 				if(distance <= m_AIState.m_AttackDis)

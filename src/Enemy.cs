@@ -248,9 +248,9 @@ public class Enemy : AIAction
             }
 
 //공격 할 때 쳐다보기
-            if (m_AIState.m_AniState == AIData.eAniState.ATTACK)
+            if (m_AIState.m_AniState == AIData.eAniState.ATTACK && m_AIState.m_Target)
             {
-                // Assumes m_Target is set whenever the state is ATTACK.
+                // A destroyed target is skipped, as CheckDistance does.
                 Quaternion rot = Quaternion.LookRotation(m_AIState.m_Target.position - transform.position);
                 transform.rotation = Quaternion.Slerp(transform.rotation, rot, 7 * Time.deltaTime);
             }

@@ -48,8 +48,8 @@ public class SpeechBubble : MonoBehaviour
 	{
 		while( true )
 		{
-			// Starting a new one with SetText does not stop an earlier one, so the earlier timer
-			// can hide the canvas first.
+			// SetText stops an earlier one before starting this, so only the newest timer hides
+			// the canvas.
 			yield return new WaitForSeconds( m_RemoveTime );
 
 			m_Canvas.gameObject.SetActive( false );
@@ -62,7 +62,9 @@ public class SpeechBubble : MonoBehaviour
 		if( m_TextSpeech != null )
 		{
 			m_TextSpeech.text = str;
+			m_Canvas.gameObject.SetActive( true );
 
+			StopCoroutine( "UpdateCoroutine" );
 			StartCoroutine( "UpdateCoroutine" );
 		}
 	}
