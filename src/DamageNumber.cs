@@ -82,11 +82,11 @@ public class DamageNumber : MonoBehaviour
             return dmg;
         }
 
-        // i runs 0 to 99 and is compared with <=. Critical 10 hits on 11 of 100 rolls, 0 still
-        // hits 1 in 100, and 99 or more always hits.
+        // i runs 0 to 99 and is compared with <. Critical 10 hits on 10 of 100 rolls, 0 never
+        // hits, and 100 or more always hits.
         int i = Random.Range(0, 100);
         // 크리티컬
-        if (i <= critical)
+        if (i < critical)
         {
             dmg *= 2;                                   
             m_Text.color = Color.red;                   // 데미지 2배

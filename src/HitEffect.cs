@@ -36,7 +36,7 @@ public class HitEffect : MonoBehaviour {
         float randNum = UnityEngine.Random.Range(4, 5);
         trans.localScale = Vector3.one * randNum;
 
-        trans.LookAt(target.localPosition);
+        trans.LookAt(target.position);
         trans.Rotate(Vector3.up * -90);
 
         script.Reactivate();
