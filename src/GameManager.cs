@@ -61,7 +61,7 @@ public class GameManager : MonoBehaviour
 		if(m_FlagPlay)
 		{
 			if(m_CtrlMgr.m_CurPlayer)
-				m_CtrlMgr.m_CurPlayer.m_Audio.Play();
+				m_CtrlMgr.m_CurPlayer.m_Audio.UnPause();
 			Time.timeScale = 1f;
 			m_Exit.gameObject.SetActive(false);
 		}

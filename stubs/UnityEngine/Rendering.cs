@@ -72,6 +72,7 @@ namespace UnityEngine
         public void Play() { }
         public void Stop() { }
         public void Pause(bool withChildren = true) { }
+        public void UnPause() { }
         public void PlayOneShot(AudioClip c) { }
     }
 
