@@ -49,6 +49,16 @@ namespace Game.Tests
         static void Close(Enemy zombie, float ahead, Func<bool> done) => Walk(() => zombie.transform.position + zombie.transform.forward * ahead, done);
         static void Behind(Enemy zombie, Component c) => Close(zombie, -5, () => (c.transform.position - zombie.transform.position + zombie.transform.forward * 5).magnitude < 1);
         static bool Down(Enemy z) => z.m_AIState.m_AniState == AIData.eAniState.DOWN;
+        /// <summary>Enters with seeds 1, 2, ... until a zombie that matches is in the stage.</summary>
+        static Enemy Seek(Action<int> enter, Func<Enemy, bool> match)
+        {
+            for (int seed = 1; ; seed++)
+            {
+                enter(seed);
+                var zombie = Zombies.FirstOrDefault(match);
+                if (zombie != null) return zombie;
+            }
+        }
 
         [Fact]
         public void ShootingAZombieHurtsItAndItsKillIsCountedAndItsBodyGoes()
@@ -76,12 +86,7 @@ namespace Game.Tests
         [Fact]
         public void TheBloodOfABigZombieShotDownGoesBackToThePool()
         {
-            Enemy tyrant = null;
-            for (int seed = 1; tyrant == null; seed++)
-            {
-                Play.EnterStage(3, 1, seed);
-                tyrant = Zombies.FirstOrDefault(z => z.m_AIState.m_Type == AIData.eType.TYRANT_ZOMBIE && !z.m_Crawl);
-            }
+            var tyrant = Seek(seed => Play.EnterStage(3, 1, seed), z => z.m_AIState.m_Type == AIData.eType.TYRANT_ZOMBIE && !z.m_Crawl);
             Select(Player);
             Press(1);
             // More hits than the pool holds come within the five seconds a decal lies.
@@ -281,12 +286,7 @@ namespace Game.Tests
         [Fact]
         public void StandingInAMeltyZombiesHideSpotDisguisesThePlayerFor25Seconds()
         {
-            Enemy melty = null;
-            for (int seed = 1; melty == null; seed++)
-            {
-                Enter(seed, "Hide");
-                melty = Zombies.FirstOrDefault(z => z.m_AIState.m_Type == AIData.eType.MELTY_ZOMBIE);
-            }
+            var melty = Seek(seed => Enter(seed, "Hide"), z => z.m_AIState.m_Type == AIData.eType.MELTY_ZOMBIE);
             var player = Player;
             var spot = melty.transform.Find("Hide").gameObject;
             Select(player);
@@ -309,12 +309,7 @@ namespace Game.Tests
         [Fact]
         public void ASurvivorAMeltyZombieSpitsToDeathLeavesTheTeamOnce()
         {
-            Enemy melty = null;
-            for (int seed = 1; melty == null; seed++)
-            {
-                Enter(seed);
-                melty = Zombies.FirstOrDefault(z => z.m_AIState.m_Type == AIData.eType.MELTY_ZOMBIE && !z.m_Crawl);
-            }
+            var melty = Seek(seed => Enter(seed), z => z.m_AIState.m_Type == AIData.eType.MELTY_ZOMBIE && !z.m_Crawl);
             var survivor = Survivor.GetComponent<NPC>();
             Select(survivor);
             Close(melty, 5, () => survivor.m_AIState.m_HP <= 0 || Hp(survivor) <= 0);
