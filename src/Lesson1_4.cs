@@ -68,12 +68,12 @@ public class Lesson1_4 : Lesson
             this.m_TargetObj.SetActive(false);
         }
 
-        // The stage clears once, when no zombies are left and at least 3 survivors are alive.
-        // The step itself never finishes; the result ends the stage.
+        // The stage clears only when no zombies are left and at least 3 survivors were saved.
+        // While fewer than 3 survivors are saved, the step never finishes.
         if (GameUI.Instance.m_ZombieNum <= 0)
         {
             int survivorCount = GameUI.Instance.m_Survivor;
-            if (survivorCount >= 3 && !this.m_Result.m_IsFinish)
+            if (survivorCount >= 3)
             {
                 this.m_Result.Finish();
             }

@@ -81,9 +81,9 @@ public class LessonBomb : Lesson {
         if (GameUI.Instance.m_ZombieNum <= 0)
         {
             int survivor = GameUI.Instance.m_Survivor;
-            // Results show once, and only with at least three survivors left; the step itself
-            // never finishes.
-            if (survivor >= 3 && !m_Result.m_IsFinish)
+            // Results show only with at least three survivors left; with fewer the step never
+            // finishes.
+            if (survivor >= 3)
             {
                 m_Result.Finish();
             }

@@ -82,7 +82,7 @@ public class ResultBrige : MonoBehaviour
 
     public void Finish()
     {
-        // Finishes once; a later entry or bomb opens no second result.
+        // Finishes once; a later entry, bomb or lesson check opens no second result.
         if (m_IsFinish) return;
         m_IsFinish = true;
         Notice noticeUI = GameUI.Instance.m_NoticeUI;
