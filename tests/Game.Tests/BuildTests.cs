@@ -2,6 +2,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -11,11 +12,8 @@ namespace Game.Tests
         // then plays the stage from the map select.
         static void Enter(int chapter = 1, int stage = 2, params string[] skills) => Play.EnterStage(chapter, stage, 0, skills);
 
-        static PlayerController Player => GameObject.FindGameObjectWithTag("TAG_PLAYER").GetComponent<PlayerController>();
-        static Transform[] Survivors => Object.FindObjectOfType<GameManager>().m_ListTr.ToArray();
         static string Notice => Play.Text("GameUI/Notice_Panel/Notice/Notice_Panel/UIPanel/Text");
         static string Result(string path) => Play.Text("GameUI/ResultPanel/" + path);
-        static void Tap(Vector3 p) => Play.Run(System.FormattableString.Invariant($"tap {p.x} {p.z}"));
         static Vector3 Flat(Transform t) => new Vector3(t.position.x, 0, t.position.z);
         // Select a survivor by tapping it, then tap the ground where it should go.
         static void Walk(Transform survivor, Vector3 to, float seconds)

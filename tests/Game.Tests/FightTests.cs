@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -15,21 +16,18 @@ namespace Game.Tests
         // tree), in the stage that the map select's Play loads.
         static void Enter(int seed = 0, params string[] skills) => Play.EnterStage(1, 2, seed, skills);
 
-        static PlayerController Player => GameObject.FindGameObjectWithTag("TAG_PLAYER").GetComponent<PlayerController>();
         static GameManager Game => Object.FindObjectOfType<GameManager>();
         static PlayerController Survivor => Game.m_ListTr[1].GetComponent<PlayerController>();
         static Enemy[] Zombies => Object.FindObjectsOfType<Enemy>();
         // A zombie up and about (a crawler lies in wait), the nearest to c.
         static Enemy Walker(Component c) => Zombies.Where(z => !z.m_Crawl).OrderBy(z => (z.transform.position - c.transform.position).magnitude).First();
         static RandomItem[] Items => Object.FindObjectsOfType<RandomItem>();
-        static string Hud(string icon) => Play.Text("GameUI/GameUIPanel/" + icon + "/Text");
         static string Notice(string name) => Play.Text("GameUI/Notice_Panel/" + name + "/Notice_Panel/UIPanel/Text");
         static string Kills => Play.Text("GameUI/Kills/NumberText");
         static int Hp(Component c) => c.GetComponentInChildren<EnmeyHpBar>(true).m_CurHp;
         static Gun Gun(Component c, int weaponID) => c.GetComponentInChildren<Weapon>(true).transform.GetChild(weaponID).GetComponent<Gun>();
         static bool[] InHand(Component c) => Enumerable.Range(0, 3).Select(i => Gun(c, i).gameObject.activeSelf).ToArray();
         static string[] Shown(Component c) => c.GetComponentsInChildren<Text>().Where(t => t.enabled && t.gameObject.activeInHierarchy).Select(t => t.text).ToArray();
-        static void Tap(Vector3 p) => Play.Run(FormattableString.Invariant($"tap {p.x} {p.z}"));
         static void Select(Component c) => Tap(c.transform.position);
         static void Press(int slot) => Play.Run($"click MainInventory/Slots - Inventory/{slot}/Item");
         static void Click(string path) => Play.Run("click GameUI/" + path);

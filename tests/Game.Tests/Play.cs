@@ -1,4 +1,4 @@
-// Drives the program as its commands do: start, wait, send, type, tap, and reads the screen.
+// Drives the program as its commands do: start, wait, send, type, tap, and reads the screen and a stage.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -32,6 +32,12 @@ namespace Game.Tests
         public static string Text(string path) => Find(path).GetComponent<Text>().text;
         public static string Scene => SceneManager.GetActiveScene().name;
         public static bool Printed(string line) => Log.Any(l => l.Contains(line));
+
+        // In a stage: the player, the survivors, a HUD counter, and a tap on the ground.
+        public static PlayerController Player => GameObject.FindGameObjectWithTag("TAG_PLAYER").GetComponent<PlayerController>();
+        public static Transform[] Survivors => Object.FindObjectOfType<GameManager>().m_ListTr.ToArray();
+        public static string Hud(string icon) => Text("GameUI/GameUIPanel/" + icon + "/Text");
+        public static void Tap(Vector3 p) => Run(System.FormattableString.Invariant($"tap {p.x} {p.z}"));
 
         /// <summary>A returning player with the starter items equipped logs in to the lobby and opens the
         /// stage as the map select's Play would; with skills, it learns them in the skill tree first and

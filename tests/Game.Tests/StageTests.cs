@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityStandardAssets.Cameras;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -15,8 +16,6 @@ namespace Game.Tests
 
         static GameManager Game => Object.FindObjectOfType<GameManager>();
         static ControllerManager Ctrl => Object.FindObjectOfType<ControllerManager>();
-        static PlayerController Player => GameObject.FindGameObjectWithTag("TAG_PLAYER").GetComponent<PlayerController>();
-        static string Hud(string icon) => Play.Text("GameUI/GameUIPanel/" + icon + "/Text");
         static string Notice => Play.Text("GameUI/Notice_Panel/Notice/Notice_Panel/UIPanel/Text");
         static void Tap(Vector3 p) => Play.Run(System.FormattableString.Invariant($"tap {p.x} {p.z}"));
         static void Tap(Transform t) => Tap(t.position);

@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Play;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -13,11 +14,9 @@ namespace Game.Tests
         static string Title => Play.Text("GameUI/Tutorail_Panel/Image/Title/Text");
         static bool NextShown => Play.Shown("GameUI/Tutorail_Panel/Image/Next_Button");
         static void Next() => Play.Run("click GameUI/Tutorail_Panel/Image/Next_Button");
-        static Transform[] Survivors => Object.FindObjectOfType<GameManager>().m_ListTr.ToArray();
         static Animator CameraAni => GameObject.Find("MultipurposeCameraRig").GetComponent<Animator>();
         static ResultBrige Safe => Object.FindObjectOfType<ResultBrige>();
         static string Notice => Play.Text("GameUI/Notice_Panel/Notice/Notice_Panel/UIPanel/Text");
-        static void Tap(Vector3 p) => Play.Run(FormattableString.Invariant($"tap {p.x} {p.z}"));
         // Select the survivor by tapping it, then tap where it should go until it is there (a
         // survivor is an NPC too and may wander off).
         static void Walk(Transform survivor, float x, float z, Func<bool> done = null)
