@@ -234,9 +234,9 @@ namespace UnityEngine
         internal static void NextFrame(Action action, int frames = 1) => s_FrameActions.Add((Time.frameCount + frames, action));
         static void RunTimers()
         {
-            var dueF = s_FrameActions.Where(t => t.frame <= Time.frameCount).ToArray();
+            var due = s_FrameActions.Where(t => t.frame <= Time.frameCount).ToArray();
             s_FrameActions.RemoveAll(t => t.frame <= Time.frameCount);
-            foreach (var t in dueF)
+            foreach (var t in due)
             {
                 try { t.action(); } catch (Exception ex) { LogException(ex); }
             }
