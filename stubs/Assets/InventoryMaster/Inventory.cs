@@ -46,11 +46,11 @@ public class Inventory : MonoBehaviour
         for (int i = 0; i < slots.childCount; i++)
         {
             if (slots.GetChild(i).childCount != 0) continue;
-            GameObject obj = (GameObject)Instantiate(prefabItem, slots.GetChild(i));
-            obj.name = "Item";
+            GameObject slotItem = Instantiate(prefabItem, slots.GetChild(i));
+            slotItem.name = "Item";
             item = item.getCopy();
-            obj.GetComponent<ItemOnObject>().item = item;
-            ConsumeItem consume = obj.GetComponent<ConsumeItem>();
+            slotItem.GetComponent<ItemOnObject>().item = item;
+            ConsumeItem consume = slotItem.GetComponent<ConsumeItem>();
             consume.item = item;
             consume.m_SlotNum = i;
             ItemRefresh(i);
