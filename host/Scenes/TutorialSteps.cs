@@ -38,12 +38,12 @@ namespace Host
             {
                 case 11:
                     var root = Kit.Obj("Markers");
-                    var m = new[] { Marker(root, "Marker1", 0, -12), Marker(root, "Marker2", 8, -20), Marker(root, "Marker3", -6, -28) };
+                    var markers = new[] { Marker(root, "Marker1", 0, -12), Marker(root, "Marker2", 8, -20), Marker(root, "Marker3", -6, -28) };
                     var safe = Marker(root, "Marker4", 0, -40);
                     Kit.Obj("TutorialFence");
-                    Step<Lesson1_1>("Mission", "Lead the survivors to the safe zone.", m);
+                    Step<Lesson1_1>("Mission", "Lead the survivors to the safe zone.", markers);
                     Step<Lesson1_1>("Safe zone", "Over there is the safe zone.", safe);
-                    Step<Lesson1_1>("Move", "Tap the ground to walk there. Touch the markers in order.", m);
+                    Step<Lesson1_1>("Move", "Tap the ground to walk there. Touch the markers in order.", markers);
                     Step<Lesson1_1>("Zombies", "A zombie that sees a survivor chases it.");
                     Step<Lesson1_1>("Safe zone", "Walk into the safe zone.");
                     Step<Lesson1_1>("Safe", "Every survivor has to reach it.");
