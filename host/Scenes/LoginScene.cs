@@ -55,7 +55,7 @@ namespace Host
 
             // PlayFabLogin's start button, wired to open the lobby once logged in.
             var start = Kit.Button(playFab, "Button_Start");
-            start.onClick.AddPersistentListener(Kit.Loading(), "LoadScene", 1);
+            start.onClick.AddPersistentListener(Kit.Loading(), "LoadScene", (int)GameDefine.eSceneID.eLobby);
             playFab.GetComponent<PlayFabLogin>().startButton = start.gameObject;
             Kit.EventSystem();
             Kit.SoundMgr();
