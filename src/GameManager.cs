@@ -111,7 +111,7 @@ public class GameManager : MonoBehaviour
 		List<PlayerItemData> list = PlayerStats.Instance.m_InvenList;
 		for(int i = 0; i < list.Count; i++)
 		{
-			PlayerItemData item = (PlayerItemData)list[i];
+			PlayerItemData item = list[i];
 			if(item.m_Equip)
 			{
 				m_Inven.addItemToInventory(item.m_ItemID);

@@ -148,7 +148,7 @@ public class PlayerController : MonoBehaviour
     void Awake(){
         m_State = ePlayerState.Idle;
         m_Tr = GetComponent<Transform>();
-        rbody = GetComponent<Rigidbody>() as Rigidbody;
+        rbody = GetComponent<Rigidbody>();
         m_Animator = GetComponentInChildren<Animator>();
         m_Nav = GetComponent<NavMeshAgent>();
         m_Effect = GetComponent<HitEffect>();

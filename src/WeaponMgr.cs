@@ -52,7 +52,7 @@ public class WeaponMgr : MonoBehaviour {
     public void SetRoot(Transform tr)
     {
         // The player must have a Weapon somewhere below it; its own transform is the weapon root.
-        m_Weapon     = tr.GetComponentInChildren<Weapon>() as Weapon;
+        m_Weapon     = tr.GetComponentInChildren<Weapon>();
         Transform pt = m_Weapon.transform;
         m_Weapon.m_WeaponRoot = pt;
         m_WeaponRoot = pt;
