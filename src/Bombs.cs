@@ -25,7 +25,7 @@ public class Bombs : Build
     int m_PrevCount = 0;
     public float m_ProgressSpeed = 0f;
 
-    readonly WaitForSeconds coroutingWait = new WaitForSeconds(0.05f);
+    readonly WaitForSeconds coroutingWait = new WaitForSeconds(GameDefine.CANVAS_UPDATE_TIME);
 
     void Start()
     {
@@ -60,7 +60,7 @@ public class Bombs : Build
         {
             yield return coroutingWait;
 
-            m_Time += 0.05f;
+            m_Time += GameDefine.CANVAS_UPDATE_TIME;
 
             if (m_Time >= 7f)
             {

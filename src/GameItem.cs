@@ -21,7 +21,7 @@ public class GameItem : MonoBehaviour
     /// <summary>
     /// The wait is shorter than a frame, so the loop runs about once per frame.
     /// </summary>
-    WaitForSeconds coroutingWait = new WaitForSeconds(.001f);
+    WaitForSeconds coroutingWait = new WaitForSeconds(GameDefine.UPDATE_TIME);
 
 	private RandomItem m_RandomItem;
 	private Animator m_Ani;

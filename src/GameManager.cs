@@ -28,7 +28,7 @@ public class GameManager : MonoBehaviour
 
 	KGFMapSystem m_Map;
 	
-	WaitForSeconds coroutingWait = new WaitForSeconds(0.2f);
+	WaitForSeconds coroutingWait = new WaitForSeconds(GameDefine.CHECK_TIME);
 
     void Awake()
 	{

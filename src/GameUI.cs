@@ -35,7 +35,7 @@ public class GameUI : MonoBehaviour
 	/// </summary>
 	static GameUI m_Instance;
 
-	WaitForSeconds coroutingWait = new WaitForSeconds(0.001f);	
+	WaitForSeconds coroutingWait = new WaitForSeconds(GameDefine.UPDATE_TIME);	
 #endregion
 
 #region SET AND GET	

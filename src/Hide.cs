@@ -18,7 +18,7 @@ public class Hide : MonoBehaviour {
     public float m_ProgressSpeed;
 
     Coroutine m_Coroutine;
-    WaitForSeconds coroutingWait = new WaitForSeconds(0.05f);
+    WaitForSeconds coroutingWait = new WaitForSeconds(GameDefine.CANVAS_UPDATE_TIME);
 
     private void Start()
     {

@@ -13,7 +13,7 @@ public class Notice : MonoBehaviour
     private float m_EndTime;
     Coroutine m_Coroutine;
 
-    readonly WaitForSeconds coroutingWait = new WaitForSeconds(0.001f);
+    readonly WaitForSeconds coroutingWait = new WaitForSeconds(GameDefine.UPDATE_TIME);
     protected virtual void Awake()
     {
 

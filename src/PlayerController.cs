@@ -113,7 +113,7 @@ public class PlayerController : MonoBehaviour
     /// A wait this short resumes the coroutines about once per frame, so Time.deltaTime is used as
     /// the step.
     /// </summary>
-    private WaitForSeconds coroutingWait = new WaitForSeconds(0.001f);
+    private WaitForSeconds coroutingWait = new WaitForSeconds(GameDefine.UPDATE_TIME);
 
     private ControllerManager m_CtrlMgr;
     

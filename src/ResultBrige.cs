@@ -15,7 +15,7 @@ public class ResultBrige : MonoBehaviour
     ResultUI m_ResultUI;
 
     public int m_Count;
-    readonly WaitForSeconds coroutingWait = new WaitForSeconds(0.2f);
+    readonly WaitForSeconds coroutingWait = new WaitForSeconds(GameDefine.CHECK_TIME);
     // Use this for initialization
 
     void Start()

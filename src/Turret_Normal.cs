@@ -18,7 +18,7 @@ public class Turret_Normal : Build
 
     private TurretSensor m_Sensor;
 
-    private readonly WaitForSeconds coroutingWait = new WaitForSeconds(0.05f);
+    private readonly WaitForSeconds coroutingWait = new WaitForSeconds(GameDefine.CANVAS_UPDATE_TIME);
 
     private Gun m_Gun;
 
