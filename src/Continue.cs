@@ -101,7 +101,7 @@ public class Continue : MonoBehaviour
     public void OnNoButton()
     {
         // Declining loads level index 2 with half-second fades to black.
-        AutoFade.LoadLevel(2, 0.5f, 0.5f, Color.black);
+        AutoFade.LoadLevel((int)GameDefine.eSceneID.eMapSelect, 0.5f, 0.5f, Color.black);
     }
 
     public void OnAnimationEvent()

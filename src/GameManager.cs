@@ -76,7 +76,7 @@ public class GameManager : MonoBehaviour
 	public void OnClickExitYes()
 	{
 		SoundMgr.Instance.ClickOption();
-		AutoFade.LoadLevel(2 , 0.5F, 0.5F, Color.black);
+		AutoFade.LoadLevel((int)GameDefine.eSceneID.eMapSelect, 0.5F, 0.5F, Color.black);
 		Time.timeScale = 1f;
 	}
 

@@ -704,7 +704,7 @@ public class PlayerController : MonoBehaviour
                     {
                         // Only zombies idle (state 0), walking or in MISS can be taken from
                         // behind.
-                        if (enemyData.m_AniState == 0 || enemyData.m_AniState == AIData.eAniState.WALK || enemyData.m_AniState == AIData.eAniState.MISS)
+                        if (enemyData.m_AniState == AIData.eAniState.IDLE || enemyData.m_AniState == AIData.eAniState.WALK || enemyData.m_AniState == AIData.eAniState.MISS)
                         {
                             // 뒤돌아보는 쪽을 바라보도록 각도 돌리기. ( 어쌔신 )
                             SoundMgr.Instance.Hold();
