@@ -229,9 +229,9 @@ public class PlayerController : MonoBehaviour
             m_HpBar = hpbarPanel.GetComponent<EnmeyHpBar>();
             // Health is 1000 plus the Life skill, e.g. Life 150 gives 1150; Reset repeats the same
             // formula.
-            int enemyHp = 1000 + SkillData.GetSkill("Life");
-            m_HpBar.SetHp(enemyHp);
-            m_HpBar.SetFillAmout(enemyHp);
+            int maxHp = 1000 + SkillData.GetSkill("Life");
+            m_HpBar.SetHp(maxHp);
+            m_HpBar.SetFillAmout(maxHp);
         }
     }
 
@@ -241,9 +241,9 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void Reset()
     {
-        int enemyHp = 1000 + SkillData.GetSkill("Life");
-        m_HpBar.SetHp(enemyHp);
-        m_HpBar.SetFillAmout(enemyHp);
+        int maxHp = 1000 + SkillData.GetSkill("Life");
+        m_HpBar.SetHp(maxHp);
+        m_HpBar.SetFillAmout(maxHp);
 
         float upSpeed = SkillData.GetSkillToFloat("RunSpeedUp") * 0.1f;
         moveSpeed = m_Nav.speed = 7 + upSpeed;
@@ -797,17 +797,17 @@ public class PlayerController : MonoBehaviour
             if (eState == AIData.eAniState.ATTACK)
             {
                 m_Audio.PlayOneShot(m_HitSound);
-                int enemyHp = coll.collider.GetComponentInParent<AIData>().m_Power;
+                int damage = coll.collider.GetComponentInParent<AIData>().m_Power;
 
                 // Damage is the attacker's power minus 0 to 9, e.g. power 50 deals 41 to 50;
                 // SetFillAmout gets the negated amount.
-                enemyHp -= Random.Range(0, 10);
-                m_HpBar.SetFillAmout(-enemyHp);
+                damage -= Random.Range(0, 10);
+                m_HpBar.SetFillAmout(-damage);
                 ContactPoint[] contacts = coll.contacts;
                 // Assumes at least one contact point; an empty contacts array would throw here.
                 m_Effect.Effect(contacts[0].point, m_Tr);
 
-                if (m_Dmg) m_Dmg.Damage(enemyHp, enemyHp, true);
+                if (m_Dmg) m_Dmg.Damage(damage, damage, true);
 
                 if (m_HpBar.m_CurHp <= 0) Die();
             }
@@ -816,18 +816,18 @@ public class PlayerController : MonoBehaviour
         else if (coll.collider.CompareTag("TAG_ATTACKOBJ"))
         {
             m_Audio.PlayOneShot(m_HitSound);
-            AttackCollision obj = coll.transform.GetComponent<AttackCollision>();
+            AttackCollision attack = coll.transform.GetComponent<AttackCollision>();
 
-            int enemyHp = (int)obj.m_Power;
+            int damage = (int)attack.m_Power;
 
-            enemyHp -= Random.Range(0, 10);
-            m_HpBar.SetFillAmout(-enemyHp);
+            damage -= Random.Range(0, 10);
+            m_HpBar.SetFillAmout(-damage);
             // The projectile is destroyed on the first hit so it cannot damage twice.
             Destroy(coll.gameObject);
 
             ContactPoint[] contacts = coll.contacts;
             m_Effect.Effect(contacts[0].point, m_Tr);
-            if (m_Dmg) m_Dmg.Damage(enemyHp, enemyHp, true);
+            if (m_Dmg) m_Dmg.Damage(damage, damage, true);
 
             if (m_HpBar.m_CurHp <= 0) Die();
         }
