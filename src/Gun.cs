@@ -29,8 +29,8 @@ public class Gun : MonoBehaviour {
         Transform tr = transform.FindChild("FirePos/Missile");
         if (tr) m_Missile = tr.GetComponent<Missile>();
 
-        Transform tr2 = transform.FindChild("FirePos/Muzzle");
-        if (tr2) m_MuzzleFlash = tr2;
+        Transform muzzle = transform.FindChild("FirePos/Muzzle");
+        if (muzzle) m_MuzzleFlash = muzzle;
     }
 
 	void OnDisable()

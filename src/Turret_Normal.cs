@@ -95,10 +95,10 @@ public class Turret_Normal : Build
     {
         // Yellow means a tenth of capacity or less, red means zero. Max 30 turns yellow at 3 or
         // fewer. Below max 10, integer division gives 0, so yellow never shows.
-        int num = gun.m_BulletMax / 10;
+        int lowAmmo = gun.m_BulletMax / 10;
         if (gun.m_CurBulletNum <= 0)
             m_BulletCur.color = Color.red;
-        else if (gun.m_CurBulletNum <= num)
+        else if (gun.m_CurBulletNum <= lowAmmo)
             m_BulletCur.color = Color.yellow;
         m_BulletMax.text = gun.m_BulletMax.ToString();
         m_BulletCur.text = gun.m_CurBulletNum.ToString();

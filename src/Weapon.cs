@@ -108,22 +108,22 @@ public class Weapon : MonoBehaviour {
             }
             else if (attr.attributeName.Equals("BulletMax"))
             {
-                int num = 0;
+                int bonus = 0;
                 // Knives get no ammo-cap bonus.
                 if (PlayerStats.Instance.GetSkillActive("Bullet1")
                     && item.itemType != ItemType.UFPS_Knife)
                 {
-                    num = SkillData.GetSkill2("Bullet");
+                    bonus = SkillData.GetSkill2("Bullet");
                 }
 
                 if (PlayerStats.Instance.GetSkillActive("Star2")
                     && item.itemType != ItemType.UFPS_Knife)
                 {
-                    num += 50;
+                    bonus += 50;
                 }
 
                 // Only the cap is raised; current ammo stays as it was, unlike turrets.
-                gun.m_BulletMax  = attr.attributeValue + num;
+                gun.m_BulletMax  = attr.attributeValue + bonus;
             }
 
             else if (attr.attributeName.Equals("Stun"))
@@ -230,12 +230,12 @@ public class Weapon : MonoBehaviour {
             }
             else if(attr.attributeName.Equals("BulletMax"))
             {
-                int num  = attr.attributeValue;
-                num += SkillData.TurretUpgrade("BulletMax");
+                int bulletMax  = attr.attributeValue;
+                bulletMax += SkillData.TurretUpgrade("BulletMax");
 
-                gun.m_BulletMax  = num;
+                gun.m_BulletMax  = bulletMax;
                 // Unlike player guns, turrets also refill to full whenever stats are applied.
-                gun.m_CurBulletNum = num;
+                gun.m_CurBulletNum = bulletMax;
             }
             else if (attr.attributeName.Equals("Stun"))
             {
