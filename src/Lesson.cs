@@ -212,10 +212,10 @@ public class Lesson : MonoBehaviour {
     /// </summary>
     protected void TutorialSkill(string skillName, string slotNum) {
         GameObject skillObj = new GameObject("Skill");
-        Skill temp_Skill = skillObj.AddComponent(typeof(Skill)) as Skill;
-        temp_Skill.m_Active = true;
-        temp_Skill.transform.name = skillName;
-        temp_Skill.SetActive(true);
-        PlayerStats.Instance.SetSkillTable(temp_Skill);
+        Skill skill = skillObj.AddComponent(typeof(Skill)) as Skill;
+        skill.m_Active = true;
+        skill.transform.name = skillName;
+        skill.SetActive(true);
+        PlayerStats.Instance.SetSkillTable(skill);
     }
 }

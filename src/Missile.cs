@@ -81,8 +81,8 @@ public class Missile : MonoBehaviour {
         // Hand colliders pass damage to the zombie root, or else to the nearest parent Enemy.
         if (m_Hit.collider.CompareTag("TAG_HAND"))
         {
-            Transform transform = m_Hit.transform.root;
-            if (transform.CompareTag("TAG_ZOMBIE"))
+            Transform root = m_Hit.transform.root;
+            if (root.CompareTag("TAG_ZOMBIE"))
             {
                 receiver = m_Hit.transform.root.GetComponent<Collider>().gameObject;
             }

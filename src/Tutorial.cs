@@ -17,13 +17,13 @@ public class Tutorial : MonoBehaviour {
 
     void Start()
     {
-        Transform tr1 = transform.FindChild("Image/Title/Text");
-        if (tr1) 
-            m_TitleText = tr1.GetComponent<Text>();
+        Transform title = transform.FindChild("Image/Title/Text");
+        if (title) 
+            m_TitleText = title.GetComponent<Text>();
 
-        Transform tr2 = transform.FindChild("Image/BodyText");
-        if (tr2) 
-            m_BodyText = tr2.GetComponent<Text>();
+        Transform body = transform.FindChild("Image/BodyText");
+        if (body) 
+            m_BodyText = body.GetComponent<Text>();
               
         m_DataRoot = transform.FindChild("Data");
         m_Ani      = GetComponent<Animator>();        
