@@ -74,8 +74,7 @@ public class Continue : MonoBehaviour
         else 
         {
             (panel_money.GetComponentInChildren<Image>()).sprite = m_Death;
-            Text txt = panel_money.FindChild("money").GetComponent<Text>();
-            txt.text = "The Revenant";
+            txt_money.text = "The Revenant";
         }
     }
 
