@@ -74,8 +74,7 @@ public class Continue : MonoBehaviour
         else 
         {
             (panel_money.GetComponentInChildren<Image>()).sprite = m_Death;
-            Text txt = panel_money.FindChild("money").GetComponent<Text>();
-            txt.text = "The Revenant";
+            txt_money.text = "The Revenant";
         }
     }
 
@@ -101,7 +100,7 @@ public class Continue : MonoBehaviour
     public void OnNoButton()
     {
         // Declining loads level index 2 with half-second fades to black.
-        AutoFade.LoadLevel(2, 0.5f, 0.5f, Color.black);
+        AutoFade.LoadLevel((int)GameDefine.eSceneID.eMapSelect, 0.5f, 0.5f, Color.black);
     }
 
     public void OnAnimationEvent()

@@ -28,7 +28,7 @@ public class GameManager : MonoBehaviour
 
 	KGFMapSystem m_Map;
 	
-	WaitForSeconds coroutingWait = new WaitForSeconds(0.2f);
+	WaitForSeconds coroutingWait = new WaitForSeconds(GameDefine.CHECK_TIME);
 
     void Awake()
 	{
@@ -76,7 +76,7 @@ public class GameManager : MonoBehaviour
 	public void OnClickExitYes()
 	{
 		SoundMgr.Instance.ClickOption();
-		AutoFade.LoadLevel(2 , 0.5F, 0.5F, Color.black);
+		AutoFade.LoadLevel((int)GameDefine.eSceneID.eMapSelect, 0.5F, 0.5F, Color.black);
 		Time.timeScale = 1f;
 	}
 
@@ -111,7 +111,7 @@ public class GameManager : MonoBehaviour
 		List<PlayerItemData> list = PlayerStats.Instance.m_InvenList;
 		for(int i = 0; i < list.Count; i++)
 		{
-			PlayerItemData item = (PlayerItemData)list[i];
+			PlayerItemData item = list[i];
 			if(item.m_Equip)
 			{
 				m_Inven.addItemToInventory(item.m_ItemID);

@@ -113,7 +113,7 @@ public class PlayerController : MonoBehaviour
     /// A wait this short resumes the coroutines about once per frame, so Time.deltaTime is used as
     /// the step.
     /// </summary>
-    private WaitForSeconds coroutingWait = new WaitForSeconds(0.001f);
+    private WaitForSeconds coroutingWait = new WaitForSeconds(GameDefine.UPDATE_TIME);
 
     private ControllerManager m_CtrlMgr;
     
@@ -148,7 +148,7 @@ public class PlayerController : MonoBehaviour
     void Awake(){
         m_State = ePlayerState.Idle;
         m_Tr = GetComponent<Transform>();
-        rbody = GetComponent<Rigidbody>() as Rigidbody;
+        rbody = GetComponent<Rigidbody>();
         m_Animator = GetComponentInChildren<Animator>();
         m_Nav = GetComponent<NavMeshAgent>();
         m_Effect = GetComponent<HitEffect>();
@@ -229,9 +229,9 @@ public class PlayerController : MonoBehaviour
             m_HpBar = hpbarPanel.GetComponent<EnmeyHpBar>();
             // Health is 1000 plus the Life skill, e.g. Life 150 gives 1150; Reset repeats the same
             // formula.
-            int enemyHp = 1000 + SkillData.GetSkill("Life");
-            m_HpBar.SetHp(enemyHp);
-            m_HpBar.SetFillAmout(enemyHp);
+            int maxHp = 1000 + SkillData.GetSkill("Life");
+            m_HpBar.SetHp(maxHp);
+            m_HpBar.SetFillAmout(maxHp);
         }
     }
 
@@ -241,9 +241,9 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void Reset()
     {
-        int enemyHp = 1000 + SkillData.GetSkill("Life");
-        m_HpBar.SetHp(enemyHp);
-        m_HpBar.SetFillAmout(enemyHp);
+        int maxHp = 1000 + SkillData.GetSkill("Life");
+        m_HpBar.SetHp(maxHp);
+        m_HpBar.SetFillAmout(maxHp);
 
         float upSpeed = SkillData.GetSkillToFloat("RunSpeedUp") * 0.1f;
         moveSpeed = m_Nav.speed = 7 + upSpeed;
@@ -704,7 +704,7 @@ public class PlayerController : MonoBehaviour
                     {
                         // Only zombies idle (state 0), walking or in MISS can be taken from
                         // behind.
-                        if (enemyData.m_AniState == 0 || enemyData.m_AniState == AIData.eAniState.WALK || enemyData.m_AniState == AIData.eAniState.MISS)
+                        if (enemyData.m_AniState == AIData.eAniState.IDLE || enemyData.m_AniState == AIData.eAniState.WALK || enemyData.m_AniState == AIData.eAniState.MISS)
                         {
                             // 뒤돌아보는 쪽을 바라보도록 각도 돌리기. ( 어쌔신 )
                             SoundMgr.Instance.Hold();
@@ -797,17 +797,17 @@ public class PlayerController : MonoBehaviour
             if (eState == AIData.eAniState.ATTACK)
             {
                 m_Audio.PlayOneShot(m_HitSound);
-                int enemyHp = coll.collider.GetComponentInParent<AIData>().m_Power;
+                int damage = coll.collider.GetComponentInParent<AIData>().m_Power;
 
                 // Damage is the attacker's power minus 0 to 9, e.g. power 50 deals 41 to 50;
                 // SetFillAmout gets the negated amount.
-                enemyHp -= Random.Range(0, 10);
-                m_HpBar.SetFillAmout(-enemyHp);
+                damage -= Random.Range(0, 10);
+                m_HpBar.SetFillAmout(-damage);
                 ContactPoint[] contacts = coll.contacts;
                 // Assumes at least one contact point; an empty contacts array would throw here.
                 m_Effect.Effect(contacts[0].point, m_Tr);
 
-                if (m_Dmg) m_Dmg.Damage(enemyHp, enemyHp, true);
+                if (m_Dmg) m_Dmg.Damage(damage, damage, true);
 
                 if (m_HpBar.m_CurHp <= 0) Die();
             }
@@ -816,18 +816,18 @@ public class PlayerController : MonoBehaviour
         else if (coll.collider.CompareTag("TAG_ATTACKOBJ"))
         {
             m_Audio.PlayOneShot(m_HitSound);
-            AttackCollision obj = coll.transform.GetComponent<AttackCollision>();
+            AttackCollision attack = coll.transform.GetComponent<AttackCollision>();
 
-            int enemyHp = (int)obj.m_Power;
+            int damage = (int)attack.m_Power;
 
-            enemyHp -= Random.Range(0, 10);
-            m_HpBar.SetFillAmout(-enemyHp);
+            damage -= Random.Range(0, 10);
+            m_HpBar.SetFillAmout(-damage);
             // The projectile is destroyed on the first hit so it cannot damage twice.
             Destroy(coll.gameObject);
 
             ContactPoint[] contacts = coll.contacts;
             m_Effect.Effect(contacts[0].point, m_Tr);
-            if (m_Dmg) m_Dmg.Damage(enemyHp, enemyHp, true);
+            if (m_Dmg) m_Dmg.Damage(damage, damage, true);
 
             if (m_HpBar.m_CurHp <= 0) Die();
         }
