@@ -302,8 +302,7 @@ public class DataManager : MonoBehaviour {
 					strComp = beforSuffix + "Equip";
 					if(result.Data.ContainsKey(strComp))
 					{
-						bool flag = System.Convert.ToBoolean(result.Data[strComp].Value);
-						itemData.m_Equip = System.Convert.ToBoolean(flag);
+						itemData.m_Equip = System.Convert.ToBoolean(result.Data[strComp].Value);
 					}
 
 					if(itemData.m_ItemID != 0)
