@@ -71,16 +71,15 @@ public class PlayFabLogin : MonoBehaviour
 
     void onLoginSuccess(LoginResult result)
     {
-        bool flag = false;
         playfabId = result.PlayFabId;
-        string result1;
-        string result2;
-        bool result3 = flag;
-        // result3 starts as false and is passed by ref, so it holds whatever the SDK writes into
+        string advertisingIdType;
+        string advertisingIdValue;
+        bool disableAdvertising = false;
+        // disableAdvertising starts as false and is passed by ref, so it holds whatever the SDK writes into
         // it.
-        PlayFabClientAPI.GetAdvertisingId(out result1, out result2, ref result3);
-        callStatus = string.Format("PlayFab Authentication Successful!\nPlayer ID: " + result.PlayFabId, new object[0]) + "\nadvertisingIdType: " + result1 + "\nadvertisingIdValue: " + result2 + "\ndisableAdvertising: " + result3;
-        Debug.Log((object)callStatus);        
+        PlayFabClientAPI.GetAdvertisingId(out advertisingIdType, out advertisingIdValue, ref disableAdvertising);
+        callStatus = string.Format("PlayFab Authentication Successful!\nPlayer ID: " + result.PlayFabId, new object[0]) + "\nadvertisingIdType: " + advertisingIdType + "\nadvertisingIdValue: " + advertisingIdValue + "\ndisableAdvertising: " + disableAdvertising;
+        Debug.Log(callStatus);        
         PlayFab.ClientModels.GetPhotonAuthenticationTokenRequest request = new PlayFab.ClientModels.GetPhotonAuthenticationTokenRequest();
         // The Photon token request succeeds into LoadData, the same place the plain login result
         // leads.
