@@ -84,17 +84,17 @@ public class ChapterSelect : MonoBehaviour {
 	public void OnClickSkill()
 	{
 		SoundMgr.Instance.ClickOption();
-		AutoFade.LoadLevel(4, 0.5f, 0.5f, Color.black );
+		AutoFade.LoadLevel((int)GameDefine.eSceneID.eSkillTree, 0.5f, 0.5f, Color.black );
 	}
 	public void OnClickShop()
 	{
 		SoundMgr.Instance.ClickOption();
-		AutoFade.LoadLevel(3, 0.5f, 0.5f, Color.black );
+		AutoFade.LoadLevel((int)GameDefine.eSceneID.eShop, 0.5f, 0.5f, Color.black );
 	}
 	public void OnClickLobby()
 	{
 		SoundMgr.Instance.ClickOption();
-		AutoFade.LoadLevel(1, 0.5f, 0.5f, Color.black ); 
+		AutoFade.LoadLevel((int)GameDefine.eSceneID.eLobby, 0.5f, 0.5f, Color.black ); 
 	}
 
 	public void OnClickChapter(int val)

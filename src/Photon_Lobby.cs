@@ -108,13 +108,13 @@ public class Photon_Lobby : MonoBehaviour
     public void OnClickSkills()
     {
         SoundMgr.Instance.ClickOption();
-         AutoFade.LoadLevel(4, 0.5f, 0.5f, Color.black);
+         AutoFade.LoadLevel((int)GameDefine.eSceneID.eSkillTree, 0.5f, 0.5f, Color.black);
     }
 
     public void OnClickShop()
     {
         SoundMgr.Instance.ClickOption();
-        AutoFade.LoadLevel(3, 0.5f, 0.5f, Color.black);
+        AutoFade.LoadLevel((int)GameDefine.eSceneID.eShop, 0.5f, 0.5f, Color.black);
     }
 
     public void OnClickCafe()
@@ -263,7 +263,7 @@ public class Photon_Lobby : MonoBehaviour
     public void OnClickStart()
     {
         SoundMgr.Instance.ClickOption();
-        AutoFade.LoadLevel(2, 0.5f, 0.5f, Color.black);
+        AutoFade.LoadLevel((int)GameDefine.eSceneID.eMapSelect, 0.5f, 0.5f, Color.black);
     }
 
     void OnPhotonRandomJoinFailed()
@@ -292,7 +292,7 @@ public class Photon_Lobby : MonoBehaviour
     void OnJoinedRoom()
     {
         Debug.Log("OnJoinedRoom");
-        AutoFade.LoadLevel(1, 0.5f, 0.5f, Color.black);
+        AutoFade.LoadLevel((int)GameDefine.eSceneID.eLobby, 0.5f, 0.5f, Color.black);
     }
 
     IEnumerator LoadIngameScene()

@@ -185,7 +185,7 @@ public class Shop : MonoBehaviour
 	public void Exit()
 	{
 		SoundMgr.Instance.ClickOption();
-		AutoFade.LoadLevel(1, 0.5f, 0.5f, Color.black);
+		AutoFade.LoadLevel((int)GameDefine.eSceneID.eLobby, 0.5f, 0.5f, Color.black);
 	}
 
 	/// <summary>
