@@ -115,10 +115,10 @@ public class Shop : MonoBehaviour
 		if(original)
 		{
 			result = ItemDuplication(original);
-			int i = original.GetComponent<ItemID>().m_ItemID;
+			int itemID = original.GetComponent<ItemID>().m_ItemID;
 			result.name = original.name;
-			result.GetComponent<SlotInven>().m_ItemID = i;
-			m_Inven.SetSlotItem(result, itemGrade, i, itemSlot);
+			result.GetComponent<SlotInven>().m_ItemID = itemID;
+			m_Inven.SetSlotItem(result, itemGrade, itemID, itemSlot);
 
 			if(result)
 			{
@@ -431,10 +431,10 @@ public class Shop : MonoBehaviour
 			// The item is taken from m_TabID, m_Grade and m_SlotID, so the tab, grade and price
 			// button clicks must all come before the buy.
 			Transform original = m_Tab.GetChild(m_TabID).GetChild(m_Grade).GetChild(m_SlotID);
-			int i = original.GetComponent<ItemID>().m_ItemID;		
+			int itemID = original.GetComponent<ItemID>().m_ItemID;		
 
 			// Items already owned are refused, so each item ID can be bought only once.
-			if(original && !PlayerStats.Instance.ContainsItem(i))
+			if(original && !PlayerStats.Instance.ContainsItem(itemID))
 			{
 				// Money is lowered and saved before the item is created.
 				PlayerStats.Instance.Money = PlayerStats.Instance.Money - m_Price;
@@ -443,9 +443,9 @@ public class Shop : MonoBehaviour
 
 				currentObj = ItemDuplication(original);				
 				SlotInven slot = currentObj.GetComponent<SlotInven>();
-				slot.m_ItemID = i;
+				slot.m_ItemID = itemID;
 				
-				m_Inven.SetSlotItem(currentObj,m_Grade, i, m_SlotID);
+				m_Inven.SetSlotItem(currentObj,m_Grade, itemID, m_SlotID);
 				PlayerStats.Instance.AddInvenItem(slot.m_Item);
 
 				DataManager.Instance.SaveWeaponData(original.name, slot.m_Item);
