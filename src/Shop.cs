@@ -509,7 +509,7 @@ public class Shop : MonoBehaviour
 	/// </summary>
 	Transform ItemDuplication(Transform original)
 	{		
-		GameObject obj = Instantiate(m_Item, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate(m_Item, Vector3.zero, Quaternion.identity);
 		Transform currentObj = obj.transform;
 		currentObj.name = original.name;
 
