@@ -115,7 +115,7 @@ public class LoadScenes : MonoBehaviour
             {
                 float ProgresValue = m_Operation.m_Request.progress * 100;
                 // Rounding means 0.456 shows "46%" and 0.996 already shows "100%".
-                int ConvInt = (int)Mathf.RoundToInt(ProgresValue);
+                int ConvInt = Mathf.RoundToInt(ProgresValue);
                 m_Text.text = ConvInt + "%";
             }
             else
