@@ -178,16 +178,16 @@ public class SkillTreeMgr : MonoBehaviour
 				{
 					m_RootCondition.gameObject.SetActive( true );
 					imgCondition.sprite = m_CurSkill.m_ConditionIcon;
-					Text text1 = m_RootCondition.FindChild( "Text" ).GetComponent<Text>();
+					Text txtCondition = m_RootCondition.FindChild( "Text" ).GetComponent<Text>();
 
 					// "0"/"1" shows whether the prerequisite skill is learned.
-					text1.text = "0";
-					text1.color = Color.red;
+					txtCondition.text = "0";
+					txtCondition.color = Color.red;
 					
 					if( CheckSkillTree( m_CurSkill.m_Condition ) )
 					{
-						text1.text = "1";
-						text1.color = new Color( 188.0f / 255.0f, 126.0f / 255.0f, 27.0f / 255.0f );
+						txtCondition.text = "1";
+						txtCondition.color = new Color( 188.0f / 255.0f, 126.0f / 255.0f, 27.0f / 255.0f );
 					}
 				}
 				else
@@ -201,15 +201,15 @@ public class SkillTreeMgr : MonoBehaviour
 				{
 					m_RootCondition2.gameObject.SetActive( true );
 					imgCondition2.sprite = m_CurSkill.m_ConditionIcon2;
-					Text text2 = m_RootCondition2.FindChild( "Text" ).GetComponent<Text>();
+					Text txtCondition2 = m_RootCondition2.FindChild( "Text" ).GetComponent<Text>();
 
-					text2.text = "0";
-					text2.color = Color.red;
+					txtCondition2.text = "0";
+					txtCondition2.color = Color.red;
 					
 					if( CheckSkillTree( m_CurSkill.m_Condition2 ) )
 					{
-						text2.text = "1";
-						text2.color = new Color( 188.0f / 255.0f, 126.0f / 255.0f, 27.0f / 255.0f );
+						txtCondition2.text = "1";
+						txtCondition2.color = new Color( 188.0f / 255.0f, 126.0f / 255.0f, 27.0f / 255.0f );
 					}
 				}
 				else
