@@ -280,7 +280,7 @@ public class Enemy : AIAction
             if (m_Icon)
             {
                 // States 2, 3 and 6 (TRACE, ATTACK, FINDRUN) make the map icon blink.
-                if (state == 3 || state == 2 || state == 6)
+                if (state == (int)AIData.eAniState.ATTACK || state == (int)AIData.eAniState.TRACE || state == (int)AIData.eAniState.FINDRUN)
                 {
                     m_Icon.gameObject.SetActive(true);
                     m_Icon.SetIsBlinking(true);
