@@ -428,7 +428,7 @@ public class Enemy : AIAction
         {
             // The bar is reduced by the value DamageNumber returns, which can differ from the
             // damage passed in.
-            damage = (float)m_Dmg.Damage((int)damage, (int)dmg, false);
+            damage = m_Dmg.Damage((int)damage, (int)dmg, false);
         }
         
         m_HpBar.SetFillAmout(-(int)damage);
@@ -472,7 +472,7 @@ public class Enemy : AIAction
     {
         if (!m_Stop)
         {  
-            m_LongAttack.Attack(transform, AIAction.m_Player, (float)m_AIState.m_Power);
+            m_LongAttack.Attack(transform, AIAction.m_Player, m_AIState.m_Power);
         }
     }
 
