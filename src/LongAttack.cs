@@ -27,7 +27,7 @@ public class LongAttack : MonoBehaviour {
     private void CreateAttackObject(float power)
     {
         Vector3 createPos = transform.FindChild("LongAttackPos").position;
-        m_AttackObj = Instantiate(m_ResourceObj, createPos, Quaternion.identity)as GameObject;
+        m_AttackObj = Instantiate(m_ResourceObj, createPos, Quaternion.identity);
         m_AttackObj.GetComponentInChildren<AttackCollision>().m_Power = power;
         m_Rigid = m_AttackObj.GetComponentInChildren<Rigidbody>();
     }
