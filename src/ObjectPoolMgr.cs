@@ -95,8 +95,7 @@ public class ObjectPoolMgr : MonoBehaviour
             if (objs.Count > 0)
             {
 
-                GameObject obj = objs.Pop();
-                gameObj = obj;
+                gameObj = objs.Pop();
             }
             else
             {
