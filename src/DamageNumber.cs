@@ -56,9 +56,8 @@ public class DamageNumber : MonoBehaviour
         m_Text = child.GetComponent<Text>();
 
         // Trigger names follow the child index, so child 0 needs a Dmg0 trigger, and so on.
-        string str = "Dmg" + m_ID.ToString();
         m_Ani.enabled = true;
-        m_Ani.SetTrigger(str);
+        m_Ani.SetTrigger("Dmg" + m_ID.ToString());
         ++m_ID;
     }
 
@@ -67,8 +66,8 @@ public class DamageNumber : MonoBehaviour
     {
         // The upper bound is exclusive, so the digit is 0 to 8. A damage of 25 shows as 25.0 to
         // 25.8.
-        int num = Random.Range(0, 9);
-        m_Text.text = dmg.ToString() + "." + num.ToString();
+        int digit = Random.Range(0, 9);
+        m_Text.text = dmg.ToString() + "." + digit.ToString();
         m_Text.enabled = true;
     }
 
