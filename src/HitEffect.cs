@@ -5,12 +5,6 @@ using System;
 
 public class HitEffect : MonoBehaviour {
 
-    
-    
-    public HitEffect()
-    {
-    }
-
     public void Effect(Vector3 hitPos, Transform target)
     {
         DamageEffect(hitPos, target);
