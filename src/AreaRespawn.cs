@@ -33,12 +33,12 @@ public class AreaRespawn : AIRespawn
 			int index = i % 5;
 
 			int id = 2000 + index;
-			string obj = "People_" + index;
+			string objName = "People_" + index;
 
 			GameObject res = AppointNPCRespawn(
 				m_CurAreaID,
 				id,
-				obj,
+				objName,
 				false, false);
 			if(res == null)
 			{
@@ -90,8 +90,8 @@ public class AreaRespawn : AIRespawn
     {
     	for(int i=0; i<transform.childCount; i++)
     	{
-	    	AreaInfo sft = transform.GetChild(i).GetComponent<AreaInfo>();
-	    	m_ListRespawn.Add(sft);
+	    	AreaInfo area = transform.GetChild(i).GetComponent<AreaInfo>();
+	    	m_ListRespawn.Add(area);
     	}
     }
 
