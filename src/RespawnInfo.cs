@@ -1,4 +1,3 @@
-// RespawnInfo.cs
 using UnityEngine;
 
 /// <summary>
